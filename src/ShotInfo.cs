@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ShotInfo
+{
+    public float angle;
+    public float speed;
+}
