@@ -205,7 +205,7 @@ public class BasePlayer : PlayerController
     public PlayerPackage GetNetworkData()
     {
         PlayerPackage package = new PlayerPackage();
-        package.id = (byte)id;
+        package.id = id;
         package.bodyRotation = transform.eulerAngles.y;
         package.headRotation = objHead.eulerAngles.y;
         package.position = position2d;

@@ -27,7 +27,7 @@ public class Crowd : MonoBehaviour {
 
 		Vector3 nextPos = bounds.center;
 		float boundsMag = GetBoundsLength(bounds);
-		if(direction == CrowdDirection.h)
+		if(direction == CrowdDirection.x)
 			nextPos.x -= boundsMag / 2 * startDirection;
 		else 
 			nextPos.z -= boundsMag / 2 * startDirection;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Bitverse.Unity.Gui;
 
 public enum AnimMode
 {
@@ -218,7 +219,8 @@ public enum Phase
     roundOf16,
     quarterFinals,
     semiFinals,
-    final
+    final,
+    allDone
 }
 
 public enum EngineMode
@@ -534,7 +536,7 @@ public delegate void MsgBoxEvent(bool response);
 
 public enum NavButton
 {
-    none, backNext, back, next
+    none, backNext, back, next, nextOnly = next
 }
 
 public delegate void NewRowAddedEventHandler(object sender, GridRow row);

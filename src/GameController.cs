@@ -197,8 +197,8 @@ public class GameController : MonoBehaviour
         var package = new ScenePackage();
 
         //fill
-        package.ballOwner = (byte)Game.ball.owner.id;
-        package.pressPlayer = (byte)GetPressPlayerId();
+        package.ballOwner = Game.ball.owner.id;
+        package.pressPlayer = GetPressPlayerId();
         package.isDribbling = Game.ball.isDribbling;
         package.shotType = Game.ball.shotInf.shotType;
         package.state = Game.system.GetNetworkData();
@@ -214,7 +214,8 @@ public class GameController : MonoBehaviour
     void client_loop()
     {
         var client = Game.client;
-        while(true) {
+        try { while (client.connected) {
+            Thread.Sleep(5);
 
             //read scene if scene not updated
             if (!isPackageReady)
@@ -231,13 +232,14 @@ public class GameController : MonoBehaviour
                 }
                      
             }   
-        }
+        } } catch { } // soket kapandi
     }
     void client_cmd_loop()
     {
         var client = Game.clientCmd;
-        while (true)
+        try { while (client.connected)
         {
+            Thread.Sleep(5);
             //write command
             var cmd = UIController.current.GetNetworkData();
             client.manager.WriteBytes(cmd.GetData());
@@ -247,7 +249,7 @@ public class GameController : MonoBehaviour
             shotBarPackage = new ShotBarPackage();
             shotBarPackage.LoadData(data);
 
-        }
+        } } catch { } // soket kapandi
     }
 
     void ApplyNetworkPackage()
@@ -322,7 +324,7 @@ public class GameController : MonoBehaviour
     void FixedUpdate()
     {
         if (Game.IsClientMode()) 
-            return;
+        { ApplyNetworkPackage(); return; }
 
          
         if (Stage.settings.Visible)
@@ -388,6 +390,7 @@ public class GameController : MonoBehaviour
 
 
         if (Game.startGame) UpdateHellpers();
+        if (Game.startGame && Game.IsServerMode()) { UIController2.current.NetworkUpdate(inputPackage); PrepareNetworkPackage(); }
     } 
     #endregion
 

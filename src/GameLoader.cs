@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Bitverse.Unity.Gui;
 
 /****
 * MAIN GAME LOADER SCRIPT 

@@ -203,7 +203,7 @@ public class GridController : MonoBehaviour
                     row.data = d.Value;
                 }
 
-                BitControl c = row[d.Key];
+                BitControl c = System.Array.Find(row.GetControls(), x => x.name == d.Key); // a cell of the template, else an item
                 if (c == null)
                 {
                     row.items[d.Key] = d.Value;

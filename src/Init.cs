@@ -15,6 +15,8 @@ public class Init : MonoBehaviour
         Application.targetFrameRate = 60;
         Application.runInBackground = false;
         Ads.SetupZones(new AdsZone[2] { AdsZone.video, AdsZone.rewardedVideo });
+        Settings.Load();
+        ShopData.Load();
     }
 
     private void Update()

@@ -62,7 +62,7 @@ public class Menu_Oyuncular : BaseGUIMenu
 			GetControl("text1").Text = "PLAYERS (Subs)";
 	}
 
-	public void LoadPlayers(GridAnim anim)
+	public void LoadPlayers(GridAnim anim = GridAnim.none)
 	{
 		DataTable table1 = new DataTable();
 		DataTable table2 = new DataTable();

@@ -120,7 +120,7 @@ public class Player
 		_data.phys.speed = tb;
 		_data.phys.stamina = tb;
 		// TECH DATA
-		if (_data.per.mainPos == MainPos.GK)
+		if (_data.per.mainPos == MainPos.G)
 		{
 			_data.tech.ballControl = Convert.ToInt32((_data.per.qualityTech * 20f) / 100f);
 			_data.tech.ballSteal = Convert.ToInt32((_data.per.qualityTech * 20f) / 100f);

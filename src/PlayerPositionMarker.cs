@@ -37,7 +37,7 @@ public class PlayerPositionMarker : MonoBehaviour
         _positionType = type;
         _name.Text = PlayerName;
         _minutes.Text = e.minute + " '";
-        _icon.Image = type == PositionType.Goal ? iconGoal : iconShot;
+        _icon.Image = type == PositionType.goal ? iconGoal : iconShot;
         passPoint = TacticsEditor.WorldToEditorPos(e.passPoint);
         coord = TacticsEditor.WorldToEditorPos(e.shotPoint);
         targetPoint = TacticsEditor.WorldToEditorPos(e.targetPoint);

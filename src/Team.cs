@@ -3,6 +3,8 @@ using SimpleJSON;
 
 public class Team  
 {
+	public const int home = 1;
+	public const int away = 2;
 	public int id;
 	public int lig_id;
 	public int kredi;

@@ -138,6 +138,7 @@ public class UIController : MonoBehaviour
 
             if (Settings.isUserControl)
             {
+                if (team.IsUserIdle()) return; // no input for a while: the computer plays the ball
                 DoSprint(_isSprintKeyPress);
                 DoMoving(_direction);
 

@@ -8,9 +8,9 @@ using UnityEngine;
 using Bitverse.Unity.Gui;
 using Bitverse.Unity.Gui.Style;
 
-public class Nav : BaseGUIMenu
+public class NavBar : BaseGUIMenu
 {
-	static public Nav current;
+	static public NavBar current;
 	
 	public BitControl title_icon;
 	public BitControl title_text;
@@ -60,13 +60,18 @@ public class Nav : BaseGUIMenu
 		current._backCallBack = menu.OnBackClick;
 		current._nextCallBack = menu.OnNextClick;
 
+		SetButtons(btn, backBtnName, nextBtnName);
+		
+		SetTitle (menu.infoText);
+	}
+
+	static public void SetButtons(NavButton btn, string backBtnName, string nextBtnName)
+	{
 		current.btn_back.Enabled = (btn == NavButton.back || btn == NavButton.backNext);
 		current.btn_next.Enabled = (btn == NavButton.next || btn == NavButton.backNext);
 
 		current.btn_back.FindControl ("text").Text = backBtnName.ToUpper();
 		current.btn_next.FindControl ("text").Text = nextBtnName.ToUpper();;
-		
-		SetTitle (menu.infoText);
 	}
 	
 	static public void SetTitle(string text, Texture icon=null)

@@ -1,0 +1,4 @@
+public enum UniformType
+{
+    none, forma1, forma2
+}

@@ -1,0 +1,76 @@
+// Stands in for SimpleJSON, written from the game's calls: JSON.Parse and the node members it reads; System.Text.Json parses.
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text.Json;
+
+namespace SimpleJSON
+{
+    public static class JSON
+    {
+        public static JSONNode Parse(string text) => JSONNode.Make(JsonDocument.Parse(text).RootElement.Clone());
+    }
+
+    public class JSONNode
+    {
+        protected JsonElement e;
+        internal static JSONNode Make(JsonElement e)
+        {
+            var n = e.ValueKind == JsonValueKind.Object ? new JSONClass() : e.ValueKind == JsonValueKind.Array ? new JSONArray() : new JSONNode();
+            n.e = e;
+            return n;
+        }
+
+        // A missing key gives an empty node.
+        public JSONNode this[string key] =>
+            e.ValueKind == JsonValueKind.Object && e.TryGetProperty(key, out var v) ? Make(v) : new JSONNode();
+
+        public IEnumerable<JSONNode> Childs
+        {
+            get
+            {
+                if (e.ValueKind == JsonValueKind.Array) foreach (var v in e.EnumerateArray()) yield return Make(v);
+                if (e.ValueKind == JsonValueKind.Object) foreach (var p in e.EnumerateObject()) yield return Make(p.Value);
+            }
+        }
+
+        public string Value => e.ValueKind switch
+        {
+            JsonValueKind.String => e.GetString(),
+            JsonValueKind.Undefined or JsonValueKind.Null => "",
+            _ => e.GetRawText()
+        };
+
+        public int AsInt => e.ValueKind == JsonValueKind.Number ? (int)e.GetDouble()
+            : double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? (int)d : 0;
+
+        public bool AsBool => e.ValueKind == JsonValueKind.True || (e.ValueKind == JsonValueKind.False ? false
+            : e.ValueKind == JsonValueKind.Number ? e.GetDouble() != 0 : Value == "true" || Value == "1");
+
+        public JSONClass AsObject => this as JSONClass;
+
+        public static implicit operator string(JSONNode n) => n?.Value;
+        public override string ToString() => Value;
+    }
+
+    public class JSONArray : JSONNode { }
+
+    public class JSONClass : JSONNode
+    {
+        // The row as plain values: whole numbers as int, other numbers as float, strings as string.
+        public Dictionary<string, object> GetData()
+        {
+            var row = new Dictionary<string, object>();
+            foreach (var p in e.EnumerateObject()) row[p.Name] = Plain(p.Value);
+            return row;
+        }
+        static object Plain(JsonElement v) => v.ValueKind switch
+        {
+            JsonValueKind.Number => v.TryGetInt32(out var i) ? i : (object)v.GetSingle(),
+            JsonValueKind.String => v.GetString(),
+            JsonValueKind.True => true,
+            JsonValueKind.False => false,
+            JsonValueKind.Null => null,
+            _ => Make(v)
+        };
+    }
+}
