@@ -3,13 +3,11 @@ using UnityEngine;
 // Times a player's look at the game (how often he decides)
 public class AnalysisManager
 {
-    BasePlayer _player;
     float _interval;
     float _next;
 
     public AnalysisManager(BasePlayer player, float interval)
     {
-        _player = player;
         _interval = interval;
     }
 

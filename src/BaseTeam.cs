@@ -121,12 +121,21 @@ public class BaseTeam
         return this == Game.myTeam ? UIController.current.direction : UIController2.current.direction;
     }
 
+    // the press key (press) or the tackle key held
+    public bool UserKey(bool press)
+    {
+        if (!IsUserControlled()) return false;
+        if (this == Game.myTeam) return press ? UIController.current.isPressKeyPress : UIController.current.isDashKeyPress;
+        return press ? UIController2.current.isPressKeyPress : UIController2.current.isDashKeyPress;
+    }
+
     // no key or direction for 2 s: the computer plays for the user's ball owner
     public bool IsUserIdle()
     {
         if (!IsUserControlled()) return true;
         bool input = this == Game.myTeam
             ? UIController.current.direction != Vector2.zero || UIController.current.activeKey != JKey.none || UIController.current.isSprintKeyPress
+              || UIController.current.isPressKeyPress || UIController.current.isDashKeyPress
             : UIController2.current.direction != Vector2.zero || UIController2.current.activeKey != JKey.none;
         if (input) _lastInput = Time.time;
         return Time.time > _lastInput + 2f;

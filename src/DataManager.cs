@@ -2,9 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // Organisations, teams, players and fixtures, read from Resources/data/*.json through DataTable.
-// teams.json keys: id, ad, k kisa_ad, u ulke, t tur, g guc, b bolge, o pots ("orgNum:pot ..."), f1/f2 forma renk (0xRRGGBB)
-// players.json keys: i id (takim_id * 100 + num), a ad, p pozisyon (mevki follows from it), k teknik, h hiz, e ten, s sac, f kafa
-// (a key left out is 0; a player's ulke is his team's)
+// teams.json: torba holds the team's pot in each cup ("orgNum:pot ..."), forma renk as 0xRRGGBB
+// players.json: id is takim_id * 100 + num, mevki follows from pozisyon, ulke is the team's; a key left out is 0
 public static class DataManager
 {
     static List<Dictionary<string, object>> _orgs, _teams, _players;
@@ -51,14 +50,14 @@ public static class DataManager
         DataTeam team = new DataTeam();
         team.id = I(row, "id");
         team.ad = S(row, "ad");
-        team.kisa_ad = S(row, "k");
-        team.ulke = S(row, "u");
-        team.tur = (TeamType)I(row, "t");
-        team.guc = I(row, "g");
-        team.bolge = I(row, "b");
-        team.forma1_renk = I(row, "f1");
-        team.forma2_renk = I(row, "f2");
-        string pots = S(row, "o");
+        team.kisa_ad = S(row, "kisa_ad");
+        team.ulke = S(row, "ulke");
+        team.tur = (TeamType)I(row, "tur");
+        team.guc = I(row, "guc");
+        team.bolge = I(row, "bolge");
+        team.forma1_renk = I(row, "forma1_renk");
+        team.forma2_renk = I(row, "forma2_renk");
+        string pots = S(row, "torba");
         if (pots != null)
         {
             foreach (string pot in pots.Split(' '))
@@ -103,7 +102,7 @@ public static class DataManager
         List<DataTeam> list = new List<DataTeam>();
         foreach (var row in teamRows)
         {
-            if (type == TeamType.all || I(row, "t") == (int)type)
+            if (type == TeamType.all || I(row, "tur") == (int)type)
                 list.Add(MakeTeam(row));
         }
         return list;
@@ -129,21 +128,21 @@ public static class DataManager
         List<DataPlayer> list = new List<DataPlayer>();
         foreach (var row in playerRows)
         {
-            int id = I(row, "i");
+            int id = I(row, "id");
             if (id / 100 != team.id) continue;
             DataPlayer p = new DataPlayer();
             p.id = id;
             p.takim_id = team.id;
             p.num = id % 100;
-            p.ad = S(row, "a");
+            p.ad = S(row, "ad");
             p.ulke = team.ulke;
-            p.pozisyon = (TacticPos)I(row, "p");
+            p.pozisyon = (TacticPos)I(row, "pozisyon");
             p.mevki = p.pozisyon == TacticPos.GK ? MainPos.G : p.pozisyon <= TacticPos.DR ? MainPos.D : p.pozisyon <= TacticPos.AMC ? MainPos.M : MainPos.F;
-            p.teknik = I(row, "k");
-            p.hiz = I(row, "h");
-            p.ten = I(row, "e");
-            p.sac = I(row, "s");
-            p.kafa = I(row, "f");
+            p.teknik = I(row, "teknik");
+            p.hiz = I(row, "hiz");
+            p.ten = I(row, "ten");
+            p.sac = I(row, "sac");
+            p.kafa = I(row, "kafa");
             list.Add(p);
         }
         return list;

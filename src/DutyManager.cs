@@ -17,7 +17,6 @@ public class DutyManager
         _team = team;
     }
 
-    public BasePlayer taker { get { return _taker; } }
     BaseBall ball { get { return _team.ball; } }
 
     #region In play
@@ -40,6 +39,7 @@ public class DutyManager
                 if (first == null) first = p;
                 else { second = p; break; }
             }
+            if (first == null) return;
             // the user's choice stays; the computer keeps its presser unless another is clearly nearer
             BasePlayer cur = press.activePlayer;
             bool keep = cur != null && _team.friends.Contains(cur) && !cur.isGkPlayer &&

@@ -8,7 +8,6 @@ public class GameSystem
     const float barHeight = 2.44f;
     const float touchLine = 32.2f;
 
-    GameController _controller;
     RecorderManager _recorder;
 
     public GameFrameEvent OnFrame;
@@ -40,7 +39,6 @@ public class GameSystem
 
     public GameSystem(GameController controller)
     {
-        _controller = controller;
         _recorder = new RecorderManager();
         lastEvent = new EventInfo();
     }
@@ -254,7 +252,7 @@ public class GameSystem
     public bool CheckFoulEvent(BasePlayer fouler, BasePlayer fouled, bool force)
     {
         if (state != GameState.Continue) return false;
-        if (!force && Random.value > 0.03f + fouler.data.mental.aggressive * 0.002f) return false;
+        if (!force && Random.value > 0.015f + fouler.data.mental.aggressive * 0.001f) return false;
 
         CardState card = CardState.none;
         float r = Random.value;

@@ -96,7 +96,9 @@ public class GoalkeeperController
         }
         Game.system.OnTouch(gk);
         if (!Game.system.isGameContinue) return;
-        Vector2 out2 = (_team.vector.front * Random.Range(0.2f, 0.6f) + _team.vector.left * Random.Range(-0.9f, 0.9f)).normalized * v * 0.35f;
+        // away from the goal's middle: wide, into the pitch or behind for a corner
+        float side = _team.zone.ToLocal(gk.position2d).y > 0f ? 1f : -1f;
+        Vector2 out2 = (_team.vector.front * Random.Range(-0.6f, 0.5f) + _team.vector.left * side * Random.Range(0.7f, 1f)).normalized * v * 0.4f;
         ball.mRigidbody.velocity = new Vector3(out2.x, 2.5f, out2.y);
         ball.shotInf.shotType = ShotType.randomShot;
         gk.noTouchUntil = Time.time + 0.6f;

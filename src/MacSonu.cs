@@ -47,15 +47,15 @@ public class MacSonu : MonoBehaviour
 
     void Continue()
     {
-        if (Game.IsClientMode()) return;
         Close();
-        if (_state == GameState.HalfTime) Game.system.DefinePeriod(2);
-        else if (_state == GameState.ExtraTime) Game.system.DefinePeriod(3);
-        else
+        if (_state == GameState.HalfTime || _state == GameState.ExtraTime)
         {
-            Game.startGame = false;
-            GameLoader.current.RemoveGameObjects();
-            SceneManager.LoadScene("_menu");
+            // on a client the server starts the next period
+            if (!Game.IsClientMode()) Game.system.DefinePeriod(_state == GameState.HalfTime ? 2 : 3);
+            return;
         }
+        Game.startGame = false;
+        GameLoader.current.RemoveGameObjects();
+        SceneManager.LoadScene("_menu");
     }
 }

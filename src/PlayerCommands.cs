@@ -64,17 +64,24 @@ public class PlayerCommands : BasePlayerCommands
         own.LookAtPoint(ball.position2d);
     }
 
+    // the presser runs at the ball owner and tackles; the user's presser moves by the arrows,
+    // runs at the owner with the press key and tackles with the tackle key
     void PressLoop()
     {
         BasePlayer r = ball.owner;
+        bool user = own == dm.press.activePlayer && !team.IsUserIdle();
         Vector2 dir = team.UserDirection();
-        if (own == dm.press.activePlayer && dir != Vector2.zero)
+        if (user && dir != Vector2.zero && !team.UserKey(true))
             own.UpdateTargets(own.position2d + dir * 5f, own.pSpeed);
         else
             own.UpdateTargets(r.position2d + (zone.goalCentre - r.position2d).normalized * 0.7f, own.pSpeed);
         own.LookAtPoint(r.position2d);
-        if (own.Distance(r) < 1.3f && Time.time > _tackleTime && !r.isBallHandHold && !r.IsPhysicalAnimPlaying())
+        bool tackle = user ? team.UserKey(false) && own.Distance(r) < 2f : own.Distance(r) < 1.3f;
+        if (tackle && Time.time > _tackleTime && !r.isBallHandHold && !r.IsPhysicalAnimPlaying())
+        {
+            if (user) own.PlayAnim(Game.is2D ? Anim.d2_kayma : Anim.kayma, 1f);
             Tackle(r);
+        }
     }
 
     void Tackle(BasePlayer r)
@@ -83,10 +90,18 @@ public class PlayerCommands : BasePlayerCommands
         float p = Mathf.Clamp(0.2f + (data.tech.ballSteal - r.data.tech.dribbling) * 0.03f, 0.1f, 0.45f) * team.skill;
         if (Random.value < p)
         {
-            r.DropBall(Vector2.zero);
             r.noTouchUntil = Time.time + 0.8f;
             own.stats.tackles++;
-            own.TakeBall(false);
+            if (Random.value < 0.6f)
+            {
+                r.DropBall(Vector2.zero);
+                own.TakeBall(false);
+                return;
+            }
+            // the ball is poked away
+            r.DropBall(RandomDir() * Random.Range(4f, 9f));
+            own.noTouchUntil = Time.time + 0.3f;
+            system.OnTouch(own);
         }
         else if (!system.CheckFoulEvent(own, r, false))
         {

@@ -58,7 +58,7 @@ public class PositionManager
     public void ComputeTargets(Vector2 ballPoint, bool attack)
     {
         Vector2 b = _team.zone.ToLocal(ballPoint);
-        float line = attack ? OffsideLine() - 0.8f : 99f;
+        float line = attack ? OffsideLine() - 0.2f : 99f;
         foreach (BasePlayer p in _team.friends)
         {
             if (p.isGkPlayer)
@@ -70,7 +70,7 @@ public class PositionManager
             float x = attack ? c.x * 0.5f + b.x * 0.5f + 8f + _team.mentality : c.x * 0.45f + b.x * 0.45f - 4f + _team.mentality;
             if (!attack) x = Mathf.Min(x, b.x + 10f);
             x = Mathf.Clamp(Mathf.Min(x, line), -47f, 47f);
-            float y = Mathf.Clamp(c.y * 0.9f + b.y * 0.25f, -30f, 30f);
+            float y = Mathf.Clamp(c.y * 1.15f + b.y * 0.25f, -30f, 30f);
             Vector2 t = _team.zone.ToWorld(new Vector2(x, y));
             // with the ball: stand in the space between the rivals
             if (attack)

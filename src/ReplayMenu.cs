@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Bitverse.Unity.Gui;
 
@@ -7,10 +6,10 @@ public class ReplayMenu : MonoBehaviour
 {
     public static ReplayMenu current;
     public BitControl btn_stop;
-    public float length = 8f;
+    const float length = 8f;
 
     bool _isStarting;
-    List<Vector2> _parts = new List<Vector2>();
+    float _start;
     int _pos;
 
     public bool isStarting { get { return _isStarting; } }
@@ -24,20 +23,18 @@ public class ReplayMenu : MonoBehaviour
 
     public void Show()
     {
-        RecorderManager r = Game.system.recorder;
-        _parts.Clear();
-        _parts.Add(new Vector2(r.lastTime - length, length));
+        _start = Game.system.recorder.lastTime - length;
         _pos = -1;
         _isStarting = true;
         Stage.replay.Visible = true;
     }
 
-    // starts the part step places on; false when there is none
+    // starts the part step places on (one part: the last moments); false when there is none
     public bool PlayNextPos(int step)
     {
         _pos += step;
-        if (_pos < 0 || _pos >= _parts.Count) return false;
-        Game.system.recorder.StartReplay(_parts[_pos].x, _parts[_pos].y, Time.fixedDeltaTime, null);
+        if (_pos != 0) return false;
+        Game.system.recorder.StartReplay(_start, length, Time.fixedDeltaTime, null);
         return Game.system.recorder.isReplay;
     }
 

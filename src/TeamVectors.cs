@@ -6,13 +6,11 @@ public class TeamVectors
     public Vector2 front;
     public Vector2 back;
     public Vector2 left;
-    public Vector2 right;
 
     public void Setup(float sign)
     {
         front = new Vector2(sign, 0f);
         back = -front;
         left = new Vector2(0f, sign);
-        right = -left;
     }
 }

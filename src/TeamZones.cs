@@ -23,7 +23,7 @@ public class TeamZones
 
     BaseTeam _team;
     Vector2 _post1, _post2;
-    Vector2 _centre, _penalty, _corner1, _corner2, _out1, _out2;
+    Vector2 _penalty, _corner1, _corner2, _out1, _out2;
 
     public Area gameArea, goalArea, penaltyArea, penaltyArcArea, shotArea, targetArea, outArea;
 
@@ -57,7 +57,6 @@ public class TeamZones
 
     public void SetupSpots(Vector2 centre, Vector2 penalty, Vector2 corner1, Vector2 corner2, Vector2 out1, Vector2 out2)
     {
-        _centre = centre;
         _penalty = penalty;
         _corner1 = corner1;
         _corner2 = corner2;
@@ -66,10 +65,6 @@ public class TeamZones
     }
 
     public Vector2 goalCentre { get { return ToWorld((_post1 + _post2) / 2f); } }
-    public Vector2 post1 { get { return ToWorld(_post1); } }
-    public Vector2 post2 { get { return ToWorld(_post2); } }
-    public float goalWidth { get { return Vector2.Distance(_post1, _post2); } }
-    public Vector2 centreSpot { get { return ToWorld(_centre); } }
     public Vector2 penaltySpot { get { return ToWorld(_penalty); } }
 
     // the corner spot at this team's goal line on the side of p

@@ -18,8 +18,8 @@ public class TransformRecorder
     public float oldAnimSpeed;
     public float oldAnimTime;
 
-    // frame number (of the manager) of keys[0]
-    public int firstFrame;
+    // frame number (of the manager) of _keys[0]
+    int _firstFrame;
     List<TransformKeyFrame> _keys = new List<TransformKeyFrame>();
 
     public void ClearKeys()
@@ -30,13 +30,13 @@ public class TransformRecorder
     public void AddKey(int frame)
     {
         if (OnCreateKey == null) return;
-        if (_keys.Count == 0) firstFrame = frame;
+        if (_keys.Count == 0) _firstFrame = frame;
         _keys.Add(OnCreateKey());
     }
 
     public void PlayKey(int frame)
     {
-        int i = frame - firstFrame;
+        int i = frame - _firstFrame;
         if (OnPlayKey == null || _keys.Count == 0) return;
         if (i < 0) i = 0;
         if (i >= _keys.Count) i = _keys.Count - 1;
@@ -46,11 +46,11 @@ public class TransformRecorder
     // forgets keys older than the frame
     public void Trim(int frame)
     {
-        int n = frame - firstFrame;
+        int n = frame - _firstFrame;
         if (n <= 0) return;
         if (n > _keys.Count) n = _keys.Count;
         _keys.RemoveRange(0, n);
-        firstFrame += n;
+        _firstFrame += n;
     }
 
     public void StartReplay()

@@ -5,7 +5,7 @@ using Xunit;
 // replay and pause in a quick match played through the host
 public class ReplayTests
 {
-    public static void QuickMatch()
+    static void QuickMatch()
     {
         TestHost.Start();
         TestHost.Click("MATCHES");
