@@ -71,9 +71,10 @@ public static class GameHost
                     if (a.Length == 0 || !Enum.TryParse(a[0], true, out key)) return "error: no key " + arg;
                     Input.SetKey(key, true);
                     Run(a.Length > 1 ? float.Parse(a[1], CultureInfo.InvariantCulture) : Frame);
+                    string held = Screen();
                     Input.SetKey(key, false);
                     Runtime.Step(Frame);
-                    return Screen();
+                    return held;
             }
         }
         catch (Exception e)
@@ -91,8 +92,8 @@ public static class GameHost
         {
             BitControl c = p.Value;
             bool click = Clickable(c);
-            if (!click && (c.Text == "" || InClickable(c))) continue;
-            string text = click ? Texts(c) : c.Text;
+            string text = click ? Texts(c) : c.Text != "" || c.Image == null ? c.Text : "[" + c.Image.name + "]";
+            if (!click && (text == "" || InClickable(c))) continue;
             sb.Append(click ? "> " : "  ").Append(p.Key);
             if (text != "") sb.Append(": ").Append(text);
             if (click && !c.Enabled) sb.Append(" (off)");

@@ -57,6 +57,14 @@ public static class MenuScenes
         Cells(standings.grid_standing2, "num", "ad", "o", "g", "b", "m", "a", "y", "av", "p");
         Cells(standings.grid_allFixture, "ad1", "skor", "ad2");
         Cells(standings.grid_teamFixture, "hafta", "ad1", "skor", "ad2");
+        // the fixtures sit in "panel fixture" (the season end hides it); the CL/EL buttons show their cup's name
+        Transform fixture = Add<BitGroup>(standings.transform, "panel fixture").transform;
+        foreach (Component c in new Component[] { standings.btn_allFixture, standings.btn_teamFixture, standings.grid_allFixture, standings.grid_teamFixture })
+            c.transform.SetParent(fixture, false);
+        Add<BitGroup>(fixture, "btn back");
+        Add<BitGroup>(fixture, "btn next");
+        Add<BitLabel>(Add<BitGroup>(standings.panelOrg.transform, "org1").transform, "text").Text = "CHAMPIONS LEAGUE";
+        Add<BitLabel>(Add<BitGroup>(standings.panelOrg.transform, "org2").transform, "text").Text = "EUROPA LEAGUE";
         Wake(standings);
 
         Menu_Gruplar groups = Screen<Menu_Gruplar>(shell);
@@ -78,6 +86,7 @@ public static class MenuScenes
         }
         Cells(rounds.matches1, "ad1", "skor", "ad2");
         Cells(rounds.matches2, "ad1", "skor", "ad2");
+        Add<BitLabel>(rounds.transform, "eleminated").Text = "ELIMINATED";
         Wake(rounds);
 
         Tabs(Wake(Screen<Menu_Lig>(shell)), "Standings", "Players").showSettings = true;
@@ -119,10 +128,10 @@ public static class MenuScenes
         Wake(cup);
         Wake(Screen<Menu_TurnuvaBaslat>(shell, "Qualified"));
 
-        Menu_HaftaMaclar week = Screen<Menu_HaftaMaclar>(shell);
+        Menu_HaftaMaclar week = Screen<Menu_HaftaMaclar>(shell, "Matches");
         Cells(week.grid, "ad1", "skor", "ad2");
         Wake(week);
-        Menu_HaftaSonuc results = Screen<Menu_HaftaSonuc>(shell);
+        Menu_HaftaSonuc results = Screen<Menu_HaftaSonuc>(shell, "Results");
         Cells(results.grid, "ad1", "skor", "ad2");
         Wake(results);
 

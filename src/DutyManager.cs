@@ -10,7 +10,6 @@ public class DutyManager
     bool _ready;
     float _readyTime;
     Vector2 _kickDir;
-    JKey _userKey;
 
     public DutyManager(BaseTeam team)
     {
@@ -78,7 +77,6 @@ public class DutyManager
         Game.system.PlaceBall(Vector2.zero);
         _taker = null;
         _ready = false;
-        _userKey = JKey.none;
         press.activePlayer = null;
         _kickDir = _team.vector.front;
         float bd = 99f;
@@ -119,7 +117,6 @@ public class DutyManager
         Vector2 u = e.usePoint;
         _taker = null;
         _ready = false;
-        _userKey = JKey.none;
         press.activePlayer = null;
         _team.pm.ComputeTargets(u, mine);
         TeamZones defZone = mine ? _team.rivalZone : _team.zone;
@@ -245,24 +242,12 @@ public class DutyManager
         GameState s = sys.state;
         if (_taker.isBallShooting || !_taker.isBallDribbling) return;
 
-        // the user's team: the user kicks by releasing a key (or a click in automatic control)
+        // the user's team: the user kicks by releasing a key (UIController), or a click in automatic control
         bool userStates = s == GameState.Corner || s == GameState.Out || s == GameState.Penalty || s == GameState.Freekick || s == GameState.Offside;
         if (_team.IsUserControlled() && userStates || Settings.isAutomaticControl && _team == Game.myTeam)
         {
             _taker.cmd.waitingUserKey = true;
-            if (Settings.isUserControl && _team == Game.myTeam)
-            {
-                JKey k = UIController.current.activeKey;
-                if (k != JKey.none) _userKey = k;
-                else if (_userKey != JKey.none)
-                {
-                    JKey kk = _userKey;
-                    _userKey = JKey.none;
-                    UIController.current.StaticShooting(_taker, kk);
-                    return;
-                }
-            }
-            if (_userKey != JKey.none || !_team.IsUserIdle() || Time.time < _readyTime + 3f) return;
+            if (!_team.IsUserIdle() || Time.time < _readyTime + 3f) return;
         }
         float delay = s == GameState.Tanc || s == GameState.Centre ? 1.5f : s == GameState.Out ? 2.5f : s == GameState.Offside ? 5f : s == GameState.Penalty ? 4f : 3f;
         if (Time.time < sys.stateTime + delay || Time.time < _readyTime + 0.5f) return;

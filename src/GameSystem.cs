@@ -81,15 +81,9 @@ public class GameSystem
     public void Loop()
     {
         if (period == 0) return;
-        if (state == GameState.HalfTime || state == GameState.FullTime || state == GameState.ExtraTime)
-        {
-            // the next period starts by itself when nobody clicks on the half-time screen
-            if (state == GameState.HalfTime && Time.time > _stateTime + 8f) DefinePeriod(2);
-            else if (state == GameState.ExtraTime && Time.time > _stateTime + 8f) DefinePeriod(3);
-            return;
-        }
+        if (state == GameState.HalfTime || state == GameState.FullTime || state == GameState.ExtraTime) return;
         if (state == GameState.Continue) _periodTime += Time.deltaTime;
-        minute = Mathf.Min((int)(footballSeconds / 60f) + 1, period == 1 ? 45 : period == 2 ? 90 : 120);
+        minute = Mathf.Min((int)(footballSeconds / 60f) + 1, period == 1 ? 45 : period == 2 ? 90 : int.MaxValue);
         if (period < 3 && _periodTime >= halfLength && state != GameState.Goal && state != GameState.Penalty)
         {
             if (period == 1) MakeHalfTime();

@@ -88,7 +88,6 @@ public class GoalkeeperController
             gk.noTouchUntil = Time.time + 1f;
             return;
         }
-        if (ball.shotInf.shotType == ShotType.goalShot) shooter.team.stats.AddSuccessfulShot(shooter);
         if (v < 22f && Random.value < 0.5f)
         {
             gk.TakeBall(true);

@@ -165,6 +165,10 @@ public class Menu_Turnuva : BaseGUIMenu
 		if(League.phase == Phase.playoff2 && League.GetGroup(Phase.playoff2, User.team).isCompleted)
 			return;
 
+		// elenmiş: oynanacak maç kalmadı
+		if(League.eliminated)
+			return;
+
 		Menu_MacBaslat.StartMatch(new NotifyEvent(StartMatch));
     }
 	

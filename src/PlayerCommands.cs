@@ -410,7 +410,6 @@ public class PlayerCommands : BasePlayerCommands
         if (bc.shotType == ShotType.goalShot)
         {
             own.stats.shots++;
-            team.stats.shots++;
         }
         system.OnKick(own, bc.shotType);
         si.targetPlayer = pass ? bc.targetPlayer : null;

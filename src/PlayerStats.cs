@@ -5,7 +5,6 @@ namespace Stats
     // A player's figures in the current match
     public class PlayerStats
     {
-        BasePlayer _player;
         public List<PositionInfo> goals = new List<PositionInfo>();
         public int goal;
         public int assist;
@@ -19,7 +18,6 @@ namespace Stats
 
         public PlayerStats(BasePlayer player)
         {
-            _player = player;
         }
 
         public void ClearStats()

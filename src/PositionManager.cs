@@ -26,7 +26,6 @@ public class PositionManager
     public void Loop()
     {
         foreach (BasePlayer p in _team.friends) SetLevels(p.pd, p.position2d);
-        SetLevels(attackPD, _team.ball.position2d);
         if (_team.system.isGameContinue) ComputeTargets(_team.ball.position2d, _team.isBallOwnerOur);
     }
 

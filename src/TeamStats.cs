@@ -2,11 +2,9 @@
 public class TeamStats
 {
     public int score;
-    public int shots;
-    public int successfulShots;
 
+    // a shot on target (nothing in the game reads a count of them)
     public void AddSuccessfulShot(BasePlayer player)
     {
-        successfulShots++;
     }
 }

@@ -230,7 +230,7 @@ public class UIController : MonoBehaviour
 
         if (_activeKey == JKey.none && _lastShotKey != JKey.none)
         {
-            if (shotActive)
+            if (shotActive || _activePlayer.cmd.waitingUserKey)
                 DoShooting(_lastShotKey);
 
             _lastShotKey = JKey.none;

@@ -8,13 +8,8 @@ public class MatchTests
     static void StartMatch(int minutes = 3)
     {
         TestHost.Start();
-        Game.system = null;
+        TestHost.QuickMatch();
         Settings.current.gameTime = minutes;
-        TestHost.Click("MATCHES");
-        TestHost.Do("click btn_new");
-        TestHost.Click("Ajax", "grid1");
-        TestHost.Click("Arsenal", "grid2");
-        TestHost.Do("click NavBar/btn_next");
         for (int i = 0; i < 200 && Game.system?.state != GameState.Continue; i++) GameHost.Run(0.1f);
         Assert.Equal(GameState.Continue, Game.system.state);
     }
@@ -93,11 +88,9 @@ public class MatchTests
         for (int i = 0; i < 500 && !taker.cmd.waitingUserKey; i++) Runtime.Step(GameHost.Frame);
         Assert.True(taker.cmd.waitingUserKey);
 
-        Input.SetKey(KeyCode.S, true);
-        GameHost.Run(0.2f);
-        Assert.Equal(GameState.Corner, Game.system.state);
-        Input.SetKey(KeyCode.S, false);
-        GameHost.Run(0.6f);
+        // a tap as the host types it: one frame down
+        TestHost.Do("key S");
+        GameHost.Run(0.5f);
         Assert.Equal(GameState.Continue, Game.system.state);
         Assert.Equal(taker, Game.ball.shotInf.shotOwner);
     }
@@ -112,12 +105,51 @@ public class MatchTests
         Assert.Equal("45:00", s.GetTime());
         Assert.Equal(45, s.minute);
 
-        for (int i = 0; i < 1000 && s.period == 1; i++) Runtime.Step(GameHost.Frame);
+        // the second half waits for the half-time screen's button
+        GameHost.Run(20f);
+        Assert.Equal(GameState.HalfTime, s.state);
+        TestHost.Do("click btn_devam");
         Assert.Equal(2, s.period);
         Assert.True(Game.homeTeam.zone.goalCentre.x > 0);
         for (int i = 0; i < 6000 && s.state != GameState.FullTime; i++) Runtime.Step(GameHost.Frame);
         Assert.Equal(GameState.FullTime, s.state);
         Assert.Equal("90:00", s.GetTime());
+    }
+
+    [Fact]
+    public void LevelKnockoutTieGoesToGoldenGoal()
+    {
+        TestHost.Start();
+        TestHost.Click("CUPS");
+        TestHost.Do("click btn_new");
+        TestHost.Click("Copa America 2016");
+        TestHost.Click("Argentina");
+        TestHost.Do("click NavBar/btn_next");
+        TestHost.Do("wait 3");
+        // the play-off's first leg won 1-0 (debug key X), the second lost 0-1 at full time
+        TestHost.Do("click NavBar/btn_next");
+        TestHost.Do("wait 5");
+        TestHost.Do("key X");
+        TestHost.Do("wait 8");
+        TestHost.Do("click btn_devam");
+        TestHost.Do("click NavBar/btn_next");
+        TestHost.Do("wait 5");
+        Game.rivalTeam.stats.score = 1;
+        Game.system.GameContinue();
+        Game.system.MakeFullTime();
+        Assert.Contains("btn_devam: EXTRA TIME", TestHost.Do("wait 6"));
+        TestHost.Do("click btn_devam");
+        Assert.Equal(3, Game.system.period);
+
+        // the user's side scores: the golden goal ends the match 1-1, the tie won 2-1
+        for (int i = 0; i < 200 && Game.system.state != GameState.Continue; i++) GameHost.Run(0.1f);
+        BallAt(Mathf.Sign(Game.myTeam.rivalZone.goalCentre.x) * 55.5f, 2f, 0.5f, Outfield(Game.myTeam));
+        Assert.Equal(GameState.Goal, Game.system.state);
+        for (int i = 0; i < 300 && !GameHost.Screen().Contains("btn_devam: CONTINUE"); i++) GameHost.Run(0.1f);
+        Assert.Equal(GameState.FullTime, Game.system.state);
+        Assert.Contains("NEXT MATCH", TestHost.Do("click btn_devam"));
+        Assert.Equal(1, Game.match.skor1);
+        Assert.Equal(1, Game.match.skor2);
     }
 
     [Fact]

@@ -63,11 +63,7 @@ public class NetworkTests
     public void LoopbackExchangeAndStop()
     {
         TestHost.Start();
-        TestHost.Click("MATCHES");
-        TestHost.Click("NEW MATCH");
-        TestHost.Click("Barcelona", "grid1");
-        TestHost.Click("Arsenal", "grid2");
-        TestHost.Click("PLAY");
+        TestHost.QuickMatch("Barcelona", "Arsenal");
         while (Game.mode != GameMode.friendly) Runtime.Step(GameHost.Frame);
         var l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();
@@ -77,6 +73,7 @@ public class NetworkTests
         Game.mode = GameMode.multiPlayer;
         Game.network = NetworkMode.server;
         Game.ServerStart();
+        Game.startGame = false; // not the last test's match
         for (int i = 0; i < 1000 && !Game.startGame; i++) Runtime.Step(GameHost.Frame);
         GameHost.Run(3);
         var threads = new List<Thread>();

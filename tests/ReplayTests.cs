@@ -8,11 +8,7 @@ public class ReplayTests
     static void QuickMatch()
     {
         TestHost.Start();
-        TestHost.Click("MATCHES");
-        TestHost.Do("click btn_new");
-        TestHost.Click("Ajax", "grid1");
-        TestHost.Click("Arsenal", "grid2");
-        TestHost.Do("click NavBar/btn_next");
+        TestHost.QuickMatch();
         TestHost.Do("wait 8");
     }
 

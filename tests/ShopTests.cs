@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -18,19 +19,21 @@ public class ShopTests
     }
 
     [Fact]
-    public void UnpaidPurchaseLeavesProductUnbought()
+    public void ShopTabBuyAnswersUnpaid()
     {
-        StartShop();
-        Assert.True(Purchaser.IsInitialized());
-        Assert.NotNull(Purchaser.store.products.WithID(Purchaser.product_noads));
-        Assert.Equal(ProductStatus.ready, ShopData.current.product_noads);
+        TestHost.Start();
+        string screen = TestHost.Click("SHOP");
+        Assert.Contains("Menu_Shop/text_noAdsPrice: 0.99 USD", screen);
+        string buy = screen.Split('\n').Single(x => x.Contains("btn_buyNoAds"));
+        Assert.DoesNotContain("(off)", buy);
 
-        Purchaser.current.BuyNoAds();
-        Runtime.Step(0.02f);
-
+        Assert.Contains(buy, TestHost.Do("click btn_buyNoAds"));
         Assert.Equal(ProductStatus.ready, ShopData.current.product_noads);
         ShopData.Load();
         Assert.Equal(ProductStatus.ready, ShopData.current.product_noads);
+
+        TestHost.Do("click NavBar/btn_next");
+        Assert.True(Menu_Ana.current.control.IsShown);
     }
 
     [Fact]

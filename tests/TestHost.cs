@@ -21,7 +21,19 @@ public static class TestHost
     {
         Runtime.Reset();
         Game.mode = GameMode.none;
+        Game.system = null;
+        Game.startGame = false;
         GameHost.Boot();
+    }
+
+    // from the main menu, a quick match as the user starts it: MATCHES, NEW MATCH, both clubs, PLAY (it loads 3 s on)
+    public static string QuickMatch(string home = "Ajax", string away = "Arsenal")
+    {
+        Click("MATCHES");
+        Click("NEW MATCH");
+        Click(home, "grid1");
+        Click(away, "grid2");
+        return Click("PLAY");
     }
 
     public static string Do(string command)
