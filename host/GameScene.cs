@@ -32,9 +32,9 @@ public static class GameScene
         loader.fallPoint2.gameObject.AddComponent<MeshRenderer>().enabled = false;
         loader.grassLogo.gameObject.AddComponent<MeshRenderer>().enabled = false;
         loader.lines = new LineRenderer[0];
-        loader.ballSkins = Textures("ball", 2);
-        loader.grassSkins = Textures("grass", 2);
-        loader.faces = Textures("face", 3);
+        loader.ballSkins = MenuScenes.Textures("ball", 2);
+        loader.grassSkins = MenuScenes.Textures("grass", 2);
+        loader.faces = MenuScenes.Textures("face", 3);
         loader.ball = Ball();
 
         // prefabs sit under an inactive holder; their copies wake as they are made
@@ -72,13 +72,6 @@ public static class GameScene
         GameObject g = new GameObject(name);
         g.transform.SetParent(parent, false);
         return g;
-    }
-
-    static Texture2D[] Textures(string name, int n)
-    {
-        Texture2D[] t = new Texture2D[n];
-        for (int i = 0; i < n; i++) t[i] = new Texture2D { name = name + i };
-        return t;
     }
 
     static void Zone(Transform parent, string name, float x1, float x2, float y1, float y2)

@@ -100,7 +100,7 @@ public static class MenuScenes
             champion.stars.Add(Add<BitPicture>(champion.transform, "star" + i));
             champion.glares.Add(Add<BitPicture>(champion.transform, "glare" + i));
         }
-        champion.cups = new List<Texture2D>(Array.ConvertAll(Textures("cup", 6), x => (Texture2D)x));
+        champion.cups = new List<Texture2D>(Textures("cup", 6));
         Wake(champion);
 
         Menu_Ana main = Screen<Menu_Ana>(shell);
@@ -209,9 +209,9 @@ public static class MenuScenes
         return grids;
     }
 
-    static Texture[] Textures(string name, int count)
+    public static Texture2D[] Textures(string name, int count)
     {
-        Texture[] list = new Texture[count];
+        Texture2D[] list = new Texture2D[count];
         for (int i = 0; i < count; i++)
             list[i] = new Texture2D { name = name + i };
         return list;

@@ -12,11 +12,9 @@ public class BaseTeam
     public BaseTeam rivalTeam;
     public List<BasePlayer> friends = new List<BasePlayer>();
     public List<BasePlayer> playedPlayers = new List<BasePlayer>();
-    public List<BasePlayer> exitPlayers = new List<BasePlayer>();
     public BasePlayer goalkeeper;
     public GoalkeeperController gkc;
     public DataTactics tactics;
-    public GD direction;
     public TeamZones zone;
     public TeamVectors vector = new TeamVectors();
     public PositionManager pm;
@@ -70,8 +68,6 @@ public class BaseTeam
     {
         player.DropBall(Vector2.zero);
         friends.Remove(player);
-        exitPlayers.Add(player);
-        player.stats.outMinute = system.minute;
         player.Place(new Vector2(player.position2d.x, -36f));
         if (dm.press.activePlayer == player) dm.press.activePlayer = null;
     }
@@ -103,7 +99,6 @@ public class BaseTeam
 
     public void SetDirection(GD dir)
     {
-        direction = dir;
         sign = dir == GD.right ? -1f : 1f;
         vector.Setup(sign);
     }
@@ -193,7 +188,7 @@ public class BaseTeam
         return false;
     }
 
-    public static float SegmentDistance(Vector2 p, Vector2 a, Vector2 b)
+    static float SegmentDistance(Vector2 p, Vector2 a, Vector2 b)
     {
         Vector2 ab = b - a;
         float t = ab.sqrMagnitude < 1e-6f ? 0f : Mathf.Clamp01(Vector2.Dot(p - a, ab) / ab.sqrMagnitude);

@@ -7,7 +7,7 @@ public class CameraController : MonoBehaviour
 
     Camera _cam;
     TransformRecorder _rec;
-    float _height, _back, _pitch, _oldFov;
+    float _height, _back, _oldFov;
 
     public TransformRecorder rec { get { return _rec; } }
 
@@ -25,10 +25,11 @@ public class CameraController : MonoBehaviour
     public void Setup()
     {
         CameraView v = Game.is2D ? CameraView.top : Settings.cameraView;
-        if (v == CameraView.near) { _height = 12f; _back = 24f; _pitch = 25f; _cam.fieldOfView = 40f; }
-        else if (v == CameraView.wide) { _height = 20f; _back = 38f; _pitch = 28f; _cam.fieldOfView = 42f; }
-        else { _height = 55f; _back = 0f; _pitch = 90f; _cam.fieldOfView = 45f; }
-        transform.eulerAngles = new Vector3(_pitch, 0f, 0f);
+        float pitch;
+        if (v == CameraView.near) { _height = 12f; _back = 24f; pitch = 25f; _cam.fieldOfView = 40f; }
+        else if (v == CameraView.wide) { _height = 20f; _back = 38f; pitch = 28f; _cam.fieldOfView = 42f; }
+        else { _height = 55f; _back = 0f; pitch = 90f; _cam.fieldOfView = 45f; }
+        transform.eulerAngles = new Vector3(pitch, 0f, 0f);
         transform.position = Target();
         if (GameController.current != null) GameController.current.OnSetupUILabels();
     }

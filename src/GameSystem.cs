@@ -354,20 +354,14 @@ public class GameSystem
     }
 
     // a kick: offside positions of the kicker's team-mates are taken now
-    public void OnKick(BasePlayer p, ShotType type)
+    public void OnKick(BasePlayer p)
     {
         _offside.Clear();
         _penaltyShot = state == GameState.Penalty;
         bool noOffside = state == GameState.Tanc || state == GameState.Out || state == GameState.Corner;
         if (!noOffside)
         {
-            float line = -99f, last = -99f;
-            foreach (BasePlayer r in p.rivalTeam.friends)
-            {
-                float x = p.zone.ToLocal(r.position2d).x;
-                if (x > last) { line = last; last = x; }
-                else if (x > line) line = x;
-            }
+            float line = p.pm.OffsideLine();
             float bx = p.zone.ToLocal(ball.position2d).x;
             foreach (BasePlayer m in p.team.friends)
             {
@@ -379,8 +373,7 @@ public class GameSystem
             _offsideTime = Time.time;
         }
         _lastKicker = p;
-        _lastKickPass = type == ShotType.normalPass || type == ShotType.throughPass || type == ShotType.targetPass
-            || type == ShotType.wallPass || type == ShotType.shotPass;
+        _lastKickPass = ball.isPassShot;
         if (_lastKickPass) _passPoint = p.position2d;
         ball.shotInf.lastTouch = p;
         if (state != GameState.Continue) GameContinue();

@@ -4,13 +4,11 @@ using Bitverse.Unity.Gui;
 // a band of the tactics board that gives a point its level
 public class LevelZone
 {
-    public int id;
     public int level;
     BitSprite _sprite;
 
     public LevelZone(int Id, int Level, BitSprite sprite)
     {
-        id = Id;
         level = Level;
         _sprite = sprite;
     }

@@ -299,7 +299,7 @@ public class PlayerCommands : BasePlayerCommands
 
     void Lofted(Vector2 target, ShotType type)
     {
-        float d = Vector2.Distance(own.position2d, target);
+        float d = own.Distance(target);
         float angle = d > 30f ? 32f : 26f;
         float speed = Mathf.Min(Mathf.Sqrt(9.81f * d * 0.85f / Mathf.Sin(2f * angle * Mathf.Deg2Rad)), 30f);
         DoBallShot(target, speed, angle, type);
@@ -311,18 +311,12 @@ public class PlayerCommands : BasePlayerCommands
         return new Vector2(Mathf.Cos(a), Mathf.Sin(a));
     }
 
-    static Vector2 Turn(Vector2 v, float degrees)
-    {
-        float a = degrees * Mathf.Deg2Rad, c = Mathf.Cos(a), s = Mathf.Sin(a);
-        return new Vector2(v.x * c - v.y * s, v.x * s + v.y * c);
-    }
-
     public void MakePass(BasePlayer player, Vector2 target, ShotType type, bool longPass)
     {
         bc.targetPlayer = player;
-        float d = Vector2.Distance(own.position2d, target);
+        float d = own.Distance(target);
         float err = Mathf.Max(0.5f, 5f - data.tech.pass * 0.18f) / team.skill;
-        Vector2 aim = own.position2d + Turn(target - own.position2d, Random.Range(-err, err));
+        Vector2 aim = own.position2d + Geom.RotatePoint(target - own.position2d, Vector2.zero, Random.Range(-err, err));
         own.stats.passes++;
         if (longPass) Lofted(aim, type);
         else DoBallShot(aim, Mathf.Clamp(PassSpeed(d, type == ShotType.throughPass ? 5f : 7f), 8f, 26f), 0f, type);
@@ -376,7 +370,7 @@ public class PlayerCommands : BasePlayerCommands
             return;
         }
         BasePlayer tp = team.ArrangePlayers(target, own)[0];
-        MakePass(tp, target, Vector2.Distance(tp.position2d, target) > 3f ? ShotType.throughPass : ShotType.normalPass, own.Distance(target) > 25f);
+        MakePass(tp, target, tp.Distance(target) > 3f ? ShotType.throughPass : ShotType.normalPass, own.Distance(target) > 25f);
     }
 
     public void DoBallShot(Vector2 target, float speed, float angle, ShotType type)
@@ -401,8 +395,8 @@ public class PlayerCommands : BasePlayerCommands
         bc.isDribbling = false;
         bc.isHandHold = false;
         BallShotInfo si = shotInf;
-        bool pass = IsPass(bc.shotType);
         si.shotType = bc.shotType;
+        bool pass = ball.isPassShot;
         si.lastShotType = bc.shotType;
         si.shotOwner = own;
         si.passOwner = pass ? own : null;
@@ -411,7 +405,7 @@ public class PlayerCommands : BasePlayerCommands
         {
             own.stats.shots++;
         }
-        system.OnKick(own, bc.shotType);
+        system.OnKick(own);
         si.targetPlayer = pass ? bc.targetPlayer : null;
         bc.targetPlayer = null;
         ball.Shot(bc.shotSpeed, bc.shotAngle, bc.shotTarget);
@@ -454,7 +448,7 @@ public class PlayerCommands : BasePlayerCommands
             system.OnTouch(own);
             if (!system.isGameContinue) return;
             Vector3 vel = ball.mRigidbody.velocity;
-            Vector2 d = Turn(-new Vector2(vel.x, vel.z).normalized, Random.Range(-70f, 70f)) * v * 0.3f;
+            Vector2 d = Geom.RotatePoint(-new Vector2(vel.x, vel.z).normalized, Vector2.zero, Random.Range(-70f, 70f)) * v * 0.3f;
             ball.mRigidbody.velocity = new Vector3(d.x, 1.5f, d.y);
             shotInf.shotType = ShotType.randomShot;
             own.noTouchUntil = Time.time + 0.5f;

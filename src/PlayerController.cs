@@ -34,7 +34,6 @@ public class PlayerController : BaseObject
     // no touch of the ball before this time (after a kick, a lost tackle, a beaten dive)
     public float noTouchUntil;
 
-    BaseBall _ball;
     Vector2 _target;
     float _targetSpeed;
     bool _hasLook;
@@ -48,7 +47,7 @@ public class PlayerController : BaseObject
     float _controlEnd;
     float _jumpEnd;
 
-    public BaseBall ball { get { return _ball; } set { _ball = value; } }
+    public BaseBall ball { get; set; }  // a property: a public Component field would get a blank child ball
 
     public bool isBallDribbling { get { return ballControl != null && ballControl.isDribbling; } }
     public bool isBallHandHold { get { return ballControl != null && ballControl.isHandHold; } }
@@ -60,7 +59,7 @@ public class PlayerController : BaseObject
 
     public float Distance(BasePlayer p)
     {
-        return Vector2.Distance(position2d, p.position2d);
+        return Distance(p.position2d);
     }
 
     #region Movement
@@ -256,10 +255,10 @@ public class PlayerController : BaseObject
         ballControl.isHandHold = hands;
         ballControl.controlTime = Time.time;
         ballControl.type = hands ? BallControlType.jumpAndControl : BallControlType.control;
-        _ball.SetOwner((BasePlayer)this);
-        _ball.Stop();
-        _ball.mRigidbody.isKinematic = true;
-        _ball.mRigidbody.velocity = Vector3.zero;
+        ball.SetOwner((BasePlayer)this);
+        ball.Stop();
+        ball.mRigidbody.isKinematic = true;
+        ball.mRigidbody.velocity = Vector3.zero;
         _controlEnd = Time.time + 0.25f;
         dribblingTime = 0f;
         HoldBall();
@@ -274,17 +273,17 @@ public class PlayerController : BaseObject
         ballControl.isHandHold = false;
         CancelAction();
         if (!had) return;
-        _ball.mRigidbody.isKinematic = false;
-        _ball.mRigidbody.velocity = new Vector3(push.x, 0f, push.y);
+        ball.mRigidbody.isKinematic = false;
+        ball.mRigidbody.velocity = new Vector3(push.x, 0f, push.y);
     }
 
     void HoldBall()
     {
         Vector2 p = ballPoint;
-        float h = isBallHandHold ? 1.1f : _ball.minHeight;
+        float h = isBallHandHold ? 1.1f : ball.minHeight;
         if (Game.system.state != GameState.Continue && isBallDribbling) return;
-        _ball.position = new Vector3(p.x, h, p.y);
-        if (objBall != null) objBall.position = _ball.position;
+        ball.position = new Vector3(p.x, h, p.y);
+        if (objBall != null) objBall.position = ball.position;
     }
     #endregion
 

@@ -12,9 +12,6 @@ namespace Stats
         public int passes;
         public int tackles;
         public CardState card;
-        public DisabilityState disability;
-        public int inMinute;
-        public int outMinute;
 
         public PlayerStats(BasePlayer player)
         {
@@ -25,9 +22,6 @@ namespace Stats
             goals.Clear();
             goal = assist = shots = passes = tackles = 0;
             card = CardState.none;
-            disability = DisabilityState.none;
-            inMinute = 0;
-            outMinute = -1;
         }
 
         // a rating 0-10 from what the player did

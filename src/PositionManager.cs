@@ -40,7 +40,7 @@ public class PositionManager
             if (_wings[i].InArea(l)) { pd.wingLevel = wingLevels[i]; break; }
     }
 
-    // the rivals' second-last player (own frame x): the offside line
+    // the rivals' second-last player (own frame x): the offside line (-99 with fewer than two rivals)
     public float OffsideLine()
     {
         float line = -99f, last = -99f;
@@ -50,14 +50,14 @@ public class PositionManager
             if (x > last) { line = last; last = x; }
             else if (x > line) line = x;
         }
-        return Mathf.Max(line, 0f);
+        return line;
     }
 
     // every player's place with the ball at ballPoint
     public void ComputeTargets(Vector2 ballPoint, bool attack)
     {
         Vector2 b = _team.zone.ToLocal(ballPoint);
-        float line = attack ? OffsideLine() - 0.2f : 99f;
+        float line = attack ? Mathf.Max(OffsideLine(), 0f) - 0.2f : 99f;
         foreach (BasePlayer p in _team.friends)
         {
             if (p.isGkPlayer)

@@ -4,14 +4,12 @@ using Bitverse.Unity.Gui;
 // the area of the tactics board that gives a point its position
 public class TacticalZone
 {
-    public int id;
     public MainPos mainPosition;
     public TacticPos position;
     BitSprite _sprite;
 
     public TacticalZone(int Id, MainPos MainPosition, TacticPos Position, BitSprite sprite)
     {
-        id = Id;
         mainPosition = MainPosition;
         position = Position;
         _sprite = sprite;

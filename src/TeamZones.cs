@@ -25,7 +25,7 @@ public class TeamZones
     Vector2 _post1, _post2;
     Vector2 _penalty, _corner1, _corner2, _out1, _out2;
 
-    public Area gameArea, goalArea, penaltyArea, penaltyArcArea, shotArea, targetArea, outArea;
+    public Area gameArea, penaltyArea, shotArea;
 
     public TeamZones(BaseTeam team)
     {
@@ -41,12 +41,8 @@ public class TeamZones
                            RealTimeZone shot, RealTimeZone target, RealTimeZone outZone)
     {
         gameArea = new Area(this, game);
-        goalArea = new Area(this, goal);
         penaltyArea = new Area(this, penalty);
-        penaltyArcArea = new Area(this, penaltyArc);
         shotArea = new Area(this, shot);
-        targetArea = new Area(this, target);
-        outArea = new Area(this, outZone);
     }
 
     public void SetupGoal(Vector2 post1, Vector2 post2)

@@ -10,8 +10,7 @@ public class MatchTests
         TestHost.Start();
         TestHost.QuickMatch();
         Settings.current.gameTime = minutes;
-        for (int i = 0; i < 200 && Game.system?.state != GameState.Continue; i++) GameHost.Run(0.1f);
-        Assert.Equal(GameState.Continue, Game.system.state);
+        TestHost.KickOff();
     }
 
     // the ball, touched last by `last`, is at (x, h, y) moving on; one frame is played
@@ -71,24 +70,12 @@ public class MatchTests
         Assert.Equal(home, Game.system.lastEvent.userTeam);
         Assert.Equal(new Vector2(54.4f, 31.8f), Game.system.lastEvent.usePoint);
 
-        // the team takes it and play goes on
-        for (int i = 0; i < 600 && Game.system.state == GameState.Corner; i++) Runtime.Step(GameHost.Frame);
-        Assert.Equal(GameState.Continue, Game.system.state);
-        Assert.Equal(home, Game.ball.shotInf.lastTouch.team);
-    }
-
-    [Fact]
-    public void UserTakesHisRestartWhenTheKeyIsReleased()
-    {
-        StartMatch();
-        Assert.Equal(Game.myTeam, Game.homeTeam);
-        BallAt(55.5f, 10f, 0.2f, Outfield(Game.awayTeam));
-        Assert.Equal(GameState.Corner, Game.system.state);
+        // the user's side: its taker waits for the user's key, a tap as the host types it takes it, play goes on
+        Assert.Equal(Game.myTeam, home);
         BasePlayer taker = Game.ball.owner;
         for (int i = 0; i < 500 && !taker.cmd.waitingUserKey; i++) Runtime.Step(GameHost.Frame);
         Assert.True(taker.cmd.waitingUserKey);
 
-        // a tap as the host types it: one frame down
         TestHost.Do("key S");
         GameHost.Run(0.5f);
         Assert.Equal(GameState.Continue, Game.system.state);
@@ -100,8 +87,15 @@ public class MatchTests
     {
         StartMatch(1);
         GameSystem s = Game.system;
-        for (int i = 0; i < 6000 && s.state != GameState.HalfTime; i++) Runtime.Step(GameHost.Frame);
+        // a 1 minute match: the first half is 30 s of play
+        float played = 0f;
+        for (int i = 0; i < 6000 && s.state != GameState.HalfTime; i++)
+        {
+            if (s.state == GameState.Continue) played += GameHost.Frame;
+            Runtime.Step(GameHost.Frame);
+        }
         Assert.Equal(GameState.HalfTime, s.state);
+        Assert.InRange(played, 29.5f, 30.5f);
         Assert.Equal("45:00", s.GetTime());
         Assert.Equal(45, s.minute);
 
@@ -116,40 +110,34 @@ public class MatchTests
         Assert.Equal("90:00", s.GetTime());
     }
 
+    // a cup tie level on aggregate: extra time, then the golden goal ends it
     [Fact]
     public void LevelKnockoutTieGoesToGoldenGoal()
     {
         TestHost.Start();
+        TestHost.NewCup("Copa America 2016", "Argentina");
+        TestHost.SaveTie(Phase.playoff1, new[] { 0 }, new[] { 1 });
         TestHost.Click("CUPS");
-        TestHost.Do("click btn_new");
-        TestHost.Click("Copa America 2016");
-        TestHost.Click("Argentina");
-        TestHost.Do("click NavBar/btn_next");
+        TestHost.Click("Play-offs", "/org1");
         TestHost.Do("wait 3");
-        // the play-off's first leg won 1-0 (debug key X), the second lost 0-1 at full time
+        // the second leg won 1-0 (debug key X): 1-1 on aggregate
         TestHost.Do("click NavBar/btn_next");
-        TestHost.Do("wait 5");
+        TestHost.KickOff();
         TestHost.Do("key X");
-        TestHost.Do("wait 8");
-        TestHost.Do("click btn_devam");
-        TestHost.Do("click NavBar/btn_next");
-        TestHost.Do("wait 5");
-        Game.rivalTeam.stats.score = 1;
-        Game.system.GameContinue();
-        Game.system.MakeFullTime();
-        Assert.Contains("btn_devam: EXTRA TIME", TestHost.Do("wait 6"));
+        TestHost.WaitFor("btn_devam: EXTRA TIME");
         TestHost.Do("click btn_devam");
         Assert.Equal(3, Game.system.period);
 
-        // the user's side scores: the golden goal ends the match 1-1, the tie won 2-1
-        for (int i = 0; i < 200 && Game.system.state != GameState.Continue; i++) GameHost.Run(0.1f);
+        // the user's side scores: the golden goal ends the match 2-0, the tie won
+        TestHost.KickOff();
         BallAt(Mathf.Sign(Game.myTeam.rivalZone.goalCentre.x) * 55.5f, 2f, 0.5f, Outfield(Game.myTeam));
         Assert.Equal(GameState.Goal, Game.system.state);
-        for (int i = 0; i < 300 && !GameHost.Screen().Contains("btn_devam: CONTINUE"); i++) GameHost.Run(0.1f);
+        TestHost.WaitFor("btn_devam: CONTINUE");
         Assert.Equal(GameState.FullTime, Game.system.state);
         Assert.Contains("NEXT MATCH", TestHost.Do("click btn_devam"));
-        Assert.Equal(1, Game.match.skor1);
-        Assert.Equal(1, Game.match.skor2);
+        bool home = Game.match.t1_id == User.team.id;
+        Assert.Equal(2, home ? Game.match.skor1 : Game.match.skor2);
+        Assert.Equal(0, home ? Game.match.skor2 : Game.match.skor1);
     }
 
     [Fact]

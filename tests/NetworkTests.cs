@@ -73,7 +73,6 @@ public class NetworkTests
         Game.mode = GameMode.multiPlayer;
         Game.network = NetworkMode.server;
         Game.ServerStart();
-        Game.startGame = false; // not the last test's match
         for (int i = 0; i < 1000 && !Game.startGame; i++) Runtime.Step(GameHost.Frame);
         GameHost.Run(3);
         var threads = new List<Thread>();

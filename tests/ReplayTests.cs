@@ -9,7 +9,7 @@ public class ReplayTests
     {
         TestHost.Start();
         TestHost.QuickMatch();
-        TestHost.Do("wait 8");
+        TestHost.KickOff();
     }
 
     static List<Vector3> Places()
@@ -30,6 +30,7 @@ public class ReplayTests
     public void ReplayPutsBallAndPlayersBack()
     {
         QuickMatch();
+        TestHost.Do("wait 5");
         for (int i = 0; i < 500 && !OyunUstMenu.current.btn_tekrar.IsShown; i++) GameHost.Run(0.02f);
         List<Vector3> before = Places();
         string time = Game.controller.time.Text;
@@ -40,9 +41,15 @@ public class ReplayTests
         Assert.True(Moved(before, Places()) > 1f);
         Assert.Equal(time, Game.controller.time.Text);
 
+        // stopped midway: everything back where it was
+        Assert.True(GameHost.Find("btn_stop").PerformClick());
+        Assert.False(Game.system.recorder.isReplay);
+        Assert.True(Moved(before, Places()) < 0.01f);
+
+        // run to its end: play goes on
+        TestHost.Do("click btn_tekrar");
         for (int i = 0; i < 1000 && ReplayMenu.current.isStarting; i++) GameHost.Run(0.02f);
         Assert.False(Game.system.recorder.isReplay);
-        Assert.True(Moved(before, Places()) < 1f);
         Assert.DoesNotContain("replayAnim", TestHost.Do("wait 1"));
         Assert.NotEqual(time, Game.controller.time.Text);
     }

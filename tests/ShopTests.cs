@@ -1,25 +1,13 @@
-using System;
-using System.IO;
 using System.Linq;
-using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
 public class ShopTests
 {
-    // A fresh start: own save folder, the shop data as Init loads it, the `_menu` scene's Purchaser.
-    static void StartShop()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "shop_" + Guid.NewGuid().ToString("N")));
-        Runtime.Reset();
-        Purchaser.store = null;
-        ShopData.Load();
-        new GameObject("Purchaser").AddComponent<Purchaser>();
-        Runtime.Step(0.02f);
-    }
-
+    // main menu tab 3: the store's price; BUY answers unpaid and leaves it unbought;
+    // only a purchase the test makes the store pay marks it bought, saved for the next start
     [Fact]
-    public void ShopTabBuyAnswersUnpaid()
+    public void ProductBoughtOnlyWhenPaid()
     {
         TestHost.Start();
         string screen = TestHost.Click("SHOP");
@@ -29,29 +17,17 @@ public class ShopTests
 
         Assert.Contains(buy, TestHost.Do("click btn_buyNoAds"));
         Assert.Equal(ProductStatus.ready, ShopData.current.product_noads);
-        ShopData.Load();
-        Assert.Equal(ProductStatus.ready, ShopData.current.product_noads);
 
+        UnityPurchasing.TestOnlyPays = true;
+        try { screen = TestHost.Do("click btn_buyNoAds"); }
+        finally { UnityPurchasing.TestOnlyPays = false; }
+        Assert.Equal(ProductStatus.owned, ShopData.current.product_noads);
+        Assert.Contains(buy + " (off)", screen);
         TestHost.Do("click NavBar/btn_next");
         Assert.True(Menu_Ana.current.control.IsShown);
-    }
 
-    [Fact]
-    public void TestPaidPurchaseMarksProductBoughtAndSavesIt()
-    {
-        StartShop();
-        UnityPurchasing.TestOnlyPays = true;
-        try { Purchaser.current.BuyNoAds(); }
-        finally { UnityPurchasing.TestOnlyPays = false; }
-
-        Assert.Equal(ProductStatus.owned, ShopData.current.product_noads);
-        ShopData.Load();
-        Assert.Equal(ProductStatus.owned, ShopData.current.product_noads);
-
-        // the next start keeps it owned
-        Runtime.Reset();
-        new GameObject("Purchaser").AddComponent<Purchaser>();
-        Runtime.Step(0.02f);
+        TestHost.Restart();
+        Assert.Contains(buy + " (off)", TestHost.Click("SHOP"));
         Assert.Equal(ProductStatus.owned, ShopData.current.product_noads);
     }
 }

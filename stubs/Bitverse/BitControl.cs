@@ -1,6 +1,6 @@
 // Stands in for the Bitverse GUI (Bitverse.Unity.Gui), written from the game's calls: controls are components
 // in a Transform tree under a BitStage, holding plain state; nothing is drawn. Host-facing: PerformClick,
-// PerformDrag, IsShown, Path, BitStage.All.
+// PerformDrag, IsShown, BitStage.All.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -14,7 +14,7 @@ namespace Bitverse.Unity.Gui
     public class MouseEventArgs : EventArgs { }
     public class ValueChangedEventArgs : EventArgs { }
 
-    [Flags] public enum AnchorStyles { None = 0, Top = 1, Bottom = 2, Left = 4, Right = 8 }
+    [Flags] public enum AnchorStyles { Top = 1, Left = 4, Right = 8 }
 
     public struct Point
     {
@@ -41,17 +41,16 @@ namespace Bitverse.Unity.Gui
         public object Data;
         public Guid ID;
         public string StyleName;
-        public AnchorStyles Anchor = AnchorStyles.Top | AnchorStyles.Left;
-        public bool CenterHorizontal, CenterVertical, playSound, RightButton = true, MiddleButton = true;
+        public AnchorStyles Anchor;
+        public bool CenterHorizontal, CenterVertical, playSound, RightButton, MiddleButton;
         public TextAnchor textAnchor;
         public int fontSize;
         public float RotationAngle;
         public Vector2 RotationPivot, ScalePivot, Scale = Vector2.one;
         [SerializeField] Texture _image;
-        [SerializeField] Texture _normal, _active;
         public Texture Image { get => _image; set => _image = value; }
-        public Texture normalImage { get => _normal; set => _normal = value; }
-        public Texture activeImage { get => _active; set => _active = value; }
+        public Texture normalImage { get; }
+        public Texture activeImage { get; }
 
         public event MouseClickEventHandler MouseClick, MouseDoubleClick, MouseDown, MouseUp;
         public event MouseMoveEventHandler MouseMove, MouseEnter, MouseExit;
@@ -122,10 +121,6 @@ namespace Bitverse.Unity.Gui
                 return gameObject.activeInHierarchy;
             }
         }
-        public string Path
-        {
-            get { var s = name; for (var c = Parent; c != null; c = c.Parent) s = c.name + "/" + s; return s; }
-        }
 
         // Shown, enabled (with its parents) and inside the stage's active window, if any.
         bool Usable
@@ -134,7 +129,7 @@ namespace Bitverse.Unity.Gui
             {
                 if (!IsShown) return false;
                 for (var c = this; c != null; c = c.Parent) if (!c.Enabled) return false;
-                var w = Stage == null ? null : Stage.activeWindow;
+                var w = Stage.activeWindow;
                 return w == null || transform.IsChildOf(w.transform);
             }
         }
@@ -148,14 +143,14 @@ namespace Bitverse.Unity.Gui
         }
         protected virtual void OnClick() { }
 
-        // Press on this control, move the mouse to the target's centre (plus offset, stage coordinates), release.
-        public bool PerformDrag(BitControl target, Vector2 offset = default)
+        // Press on this control, move the mouse to the target's centre (stage coordinates), release.
+        public bool PerformDrag(BitControl target)
         {
-            if (!Usable || target == null || !target.IsShown) return false;
+            if (!Usable || !target.IsShown) return false;
             MouseDown?.Invoke(this, new MouseEventArgs());
             _hovered = target;
             var r = target.AbsolutePosition;
-            var pos = new Vector2(r.x + r.width / 2, r.y + r.height / 2) + offset;
+            var pos = new Vector2(r.x + r.width / 2, r.y + r.height / 2);
             var seen = new HashSet<BitControl>();
             foreach (var from in new[] { this, target })
                 for (var c = from; c != null; c = c.Parent)

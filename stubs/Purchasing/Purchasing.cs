@@ -4,17 +4,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum ProductType { NonConsumable }
+    public enum InitializationFailureReason { }
+    public enum PurchaseFailureReason { PaymentDeclined }
+    public enum PurchaseProcessingResult { Complete }
 
     public interface IPurchasingModule { }
     public interface IExtensionProvider { }
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
         void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
     }
@@ -35,12 +34,12 @@ namespace UnityEngine.Purchasing
         public static ConfigurationBuilder Instance(IPurchasingModule module) => new ConfigurationBuilder();
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new Product { definition = new ProductDefinition { id = id, type = type } });
+            products.Add(new Product { definition = new ProductDefinition { id = id } });
             return this;
         }
     }
 
-    public class ProductDefinition { public string id; public ProductType type; }
+    public class ProductDefinition { public string id; }
     public class ProductMetadata { public decimal localizedPrice = 0.99m; public string isoCurrencyCode = "USD"; }
     public class Product
     {
@@ -77,8 +76,8 @@ namespace UnityEngine.Purchasing
             public void InitiatePurchase(string productId)
             {
                 var p = products.WithID(productId);
-                if (p != null && TestOnlyPays) listener.ProcessPurchase(new PurchaseEventArgs(p));
-                else listener.OnPurchaseFailed(p, p == null ? PurchaseFailureReason.ProductUnavailable : PurchaseFailureReason.PaymentDeclined);
+                if (TestOnlyPays) listener.ProcessPurchase(new PurchaseEventArgs(p));
+                else listener.OnPurchaseFailed(p, PurchaseFailureReason.PaymentDeclined);
             }
         }
     }

@@ -15,7 +15,7 @@ namespace SimpleJSON
         protected JsonElement e;
         internal static JSONNode Make(JsonElement e)
         {
-            var n = e.ValueKind == JsonValueKind.Object ? new JSONClass() : e.ValueKind == JsonValueKind.Array ? new JSONArray() : new JSONNode();
+            var n = e.ValueKind == JsonValueKind.Object ? new JSONClass() : new JSONNode();
             n.e = e;
             return n;
         }
@@ -24,13 +24,10 @@ namespace SimpleJSON
         public JSONNode this[string key] =>
             e.ValueKind == JsonValueKind.Object && e.TryGetProperty(key, out var v) ? Make(v) : new JSONNode();
 
+        // the data files are arrays of rows
         public IEnumerable<JSONNode> Childs
         {
-            get
-            {
-                if (e.ValueKind == JsonValueKind.Array) foreach (var v in e.EnumerateArray()) yield return Make(v);
-                if (e.ValueKind == JsonValueKind.Object) foreach (var p in e.EnumerateObject()) yield return Make(p.Value);
-            }
+            get { foreach (var v in e.EnumerateArray()) yield return Make(v); }
         }
 
         public string Value => e.ValueKind switch
@@ -49,28 +46,17 @@ namespace SimpleJSON
         public JSONClass AsObject => this as JSONClass;
 
         public static implicit operator string(JSONNode n) => n?.Value;
-        public override string ToString() => Value;
     }
-
-    public class JSONArray : JSONNode { }
 
     public class JSONClass : JSONNode
     {
-        // The row as plain values: whole numbers as int, other numbers as float, strings as string.
+        // The row as plain values: whole numbers as int, other numbers as float, strings as string (the data files hold no other kind).
         public Dictionary<string, object> GetData()
         {
             var row = new Dictionary<string, object>();
             foreach (var p in e.EnumerateObject()) row[p.Name] = Plain(p.Value);
             return row;
         }
-        static object Plain(JsonElement v) => v.ValueKind switch
-        {
-            JsonValueKind.Number => v.TryGetInt32(out var i) ? i : (object)v.GetSingle(),
-            JsonValueKind.String => v.GetString(),
-            JsonValueKind.True => true,
-            JsonValueKind.False => false,
-            JsonValueKind.Null => null,
-            _ => Make(v)
-        };
+        static object Plain(JsonElement v) => v.ValueKind != JsonValueKind.Number ? v.GetString() : v.TryGetInt32(out var i) ? i : (object)v.GetSingle();
     }
 }

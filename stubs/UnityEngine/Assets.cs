@@ -6,27 +6,23 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        public int width { get; set; } = 1;
-        public int height { get; set; } = 1;
-    }
+    public class Texture : Object { }
 
+    // a blank texture: one white pixel
     public class Texture2D : Texture
     {
-        Color[] pixels;
+        Color[] pixels = { Color.white };
         public int mipmapCount => 1;
-        public Color[] GetPixels(int mip = 0) { if (pixels == null) { pixels = new Color[width * height]; System.Array.Fill(pixels, Color.white); } return (Color[])pixels.Clone(); }
-        public void SetPixels(Color[] p, int mip = 0) => pixels = (Color[])p.Clone();
-        public void Apply(bool mips = true) { }
+        public Color[] GetPixels(int mip) => (Color[])pixels.Clone();
+        public void SetPixels(Color[] p, int mip) => pixels = (Color[])p.Clone();
+        public void Apply(bool mips) { }
     }
 
-    public class AudioClip : Object { public float length { get; set; } = 1; }
+    public class AudioClip : Object { }
 
     public class TextAsset : Object
     {
-        public string text { get; internal set; } = "";
-        public override string ToString() => text;
+        public string text { get; internal set; }
     }
 
     public class Shader : Object { }
@@ -37,7 +33,6 @@ namespace UnityEngine
         public Texture mainTexture;
         public Shader shader;
         public Material() { }
-        public Material(Shader s) { shader = s; }
         public Material(string source) { shader = new Shader { name = source }; }
         public bool SetPass(int pass) => true;
         public Material(Material m) { color = m.color; mainTexture = m.mainTexture; shader = m.shader; name = m.name; }
@@ -50,18 +45,15 @@ namespace UnityEngine
         [System.NonSerialized] bool own;
         public Material[] materials
         {
-            get { if (!own) { own = true; sharedMaterials = sharedMaterials.Select(m => m == null ? null : new Material(m)).ToArray(); } return sharedMaterials; }
-            set { sharedMaterials = value; own = true; }
+            get { if (!own) { own = true; sharedMaterials = sharedMaterials.Select(m => new Material(m)).ToArray(); } return sharedMaterials; }
         }
-        public Material material { get => materials.FirstOrDefault(); set { if (sharedMaterials.Length == 0) sharedMaterials = new Material[1]; sharedMaterials[0] = value; } }
-        public Material sharedMaterial { get => sharedMaterials.FirstOrDefault(); set => material = value; }
+        public Material material { get => materials[0]; set => sharedMaterials[0] = value; }
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
     public class LineRenderer : Renderer
     {
-        internal Vector3[] points = new Vector3[0];
-        public int positionCount { get => points.Length; set => System.Array.Resize(ref points, value); }
-        public void SetVertexCount(int n) => positionCount = n;
+        Vector3[] points;
+        public void SetVertexCount(int n) => System.Array.Resize(ref points, n);
         public void SetPosition(int i, Vector3 p) => points[i] = p;
     }
     public class ParticleSystem : Component
@@ -76,7 +68,6 @@ namespace UnityEngine
     {
         public string text = "";
         public Color color = Color.white;
-        public int fontSize;
     }
     public class GUIText : Behaviour
     {
@@ -100,17 +91,16 @@ namespace UnityEngine
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
 
-    public class Light : Behaviour { public Color color = Color.white; }
+    public class Light : Behaviour { }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1, pitch = 1;
+        public float volume = 1;
         public bool loop;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = clip != null;
         public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
     }
 
     public class Camera : Behaviour
@@ -137,28 +127,24 @@ namespace UnityEngine
         static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path, Type t)
+        static Object Load(string path, Type t)
         {
             if (cache.TryGetValue((path, t), out var o)) return o;
-            var dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
-            var file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault(f => f.EndsWith(".json") || f.EndsWith(".txt")) : null;
-            if (file != null) o = new TextAsset { text = File.ReadAllText(file) };
-            else if (t == typeof(TextAsset)) return null;
-            else o = Blank(t);
-            if (o == null) return null;
+            var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+            o = File.Exists(file) ? new TextAsset { text = File.ReadAllText(file) } : Blank(t);
             o.name = Path.GetFileName(path);
             return cache[(path, t)] = o;
         }
         static Object Blank(Type t)
         {
-            if (t == typeof(Object) || t == typeof(Texture)) return new Texture2D();
+            if (t == typeof(Object)) return new Texture2D();
             if (t == typeof(GameObject))
             {
                 Runtime.makingAsset = true;
                 try { var g = new GameObject("model"); g.AddComponent<SkinnedMeshRenderer>(); return g; }
                 finally { Runtime.makingAsset = false; }
             }
-            return t.IsAbstract || !typeof(Object).IsAssignableFrom(t) || typeof(Component).IsAssignableFrom(t) ? null : (Object)Activator.CreateInstance(t, true);
+            return (Object)Activator.CreateInstance(t, true);
         }
         internal static void Clear() => cache.Clear();
     }
@@ -181,9 +167,6 @@ namespace UnityEngine
     {
         public Vector3 center, size;
         public Bounds(Vector3 c, Vector3 s) { center = c; size = s; }
-        public Vector3 extents => size * 0.5f;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
     }
 
     public struct Ray
@@ -208,6 +191,5 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum TextAnchor { MiddleLeft, MiddleCenter }
 }

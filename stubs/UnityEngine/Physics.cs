@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine (written from the game's calls): a rigid body with just enough physics for a kicked ball.
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Impulse }
 
     public class Collider : Component
     {
@@ -12,29 +12,17 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject { get; internal set; }
-        public Transform transform => gameObject.transform;
     }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1, drag;
-        public bool useGravity = true, isKinematic;
+        public bool isKinematic;
         bool onGround;
-        static GameObject terrain;
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public void AddForce(Vector3 f, ForceMode m = ForceMode.Force)
+        // an impulse (the one mode the game uses) on a body of mass 1
+        public void AddTorque(Vector3 t, ForceMode m)
         {
-            if (isKinematic) return;
-            float dt = Time.fixedDeltaTime;
-            velocity += m == ForceMode.Force ? f * dt / mass : m == ForceMode.Acceleration ? f * dt : m == ForceMode.Impulse ? f / mass : f;
-        }
-        public void AddTorque(Vector3 t, ForceMode m = ForceMode.Force)
-        {
-            if (isKinematic) return;
-            float dt = Time.fixedDeltaTime;
-            angularVelocity += m == ForceMode.Force ? t * dt / mass : m == ForceMode.Acceleration ? t * dt : m == ForceMode.Impulse ? t / mass : t;
+            if (!isKinematic) angularVelocity += t;
         }
 
         // gravity; on meeting the ground a lossy bounce (below 2 m/s none) and OnCollisionEnter with "Terrain"; rolling friction until it stops
@@ -43,8 +31,7 @@ namespace UnityEngine
             if (isKinematic) { onGround = false; return; }
             var sc = GetComponent<SphereCollider>();
             var r = sc != null ? sc.radius * transform.lossyScale.y : 0.11f;
-            if (useGravity && !(onGround && velocity.y <= 0)) velocity += new Vector3(0, -9.81f, 0) * dt;
-            if (drag > 0) velocity *= 1f / (1 + drag * dt);
+            if (!(onGround && velocity.y <= 0)) velocity += new Vector3(0, -9.81f, 0) * dt;
             var p = transform.position + velocity * dt;
             if (p.y > r + 0.001f) onGround = false;
             if (p.y <= r)
@@ -55,9 +42,7 @@ namespace UnityEngine
                     onGround = true;
                     if (velocity.y < -2f) { velocity.y = -velocity.y * 0.4f; velocity.x *= 0.9f; velocity.z *= 0.9f; onGround = false; }
                     else velocity.y = 0;
-                    var t = GameObject.Find("Terrain");
-                    if (t == null) { if (terrain == null) { Runtime.makingAsset = true; terrain = new GameObject("Terrain"); Runtime.makingAsset = false; } t = terrain; }
-                    var c = new Collision { gameObject = t };
+                    var c = new Collision { gameObject = GameObject.Find("Terrain") };
                     foreach (var b in GetComponents<MonoBehaviour>()) if (b.isActiveAndEnabled) Runtime.Call(b, "OnCollisionEnter", c);
                 }
             }

@@ -13,7 +13,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Component> engine = new List<Component>();
-        internal static readonly List<(float at, Object o)> destroyQueue = new List<(float, Object)>();
+        internal static readonly List<GameObject> destroyQueue = new List<GameObject>();
         internal static readonly HashSet<MonoBehaviour> invoking = new HashSet<MonoBehaviour>();
         internal static bool makingAsset;
         static float fixedAcc;
@@ -33,11 +33,10 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Input.NextFrame();
-            var sdt = dt * Time.timeScale;
             Starts();
-            Time.Advance(dt, sdt);
-            fixedAcc += sdt;
-            while (fixedAcc >= Time.fixedDeltaTime - 1e-6f && Time.fixedDeltaTime > 0)
+            Time.Advance(dt);
+            fixedAcc += dt;
+            while (fixedAcc >= Time.fixedDeltaTime - 1e-6f)
             {
                 fixedAcc -= Time.fixedDeltaTime;
                 Time.AdvanceFixed();
@@ -48,7 +47,7 @@ namespace UnityEngine
             }
             Each("Update");
             foreach (var b in invoking.ToArray()) RunInvokes(b);
-            foreach (var c in engine.ToArray()) if (!c.destroyed && c.gameObject.activeInHierarchy) c.FrameTick(sdt);
+            foreach (var c in engine.ToArray()) if (!c.destroyed && c.gameObject.activeInHierarchy) c.FrameTick(dt);
             Each("LateUpdate");
             Each("OnGUI");
             EndOfFrame();
@@ -68,14 +67,13 @@ namespace UnityEngine
 
         static void RunInvokes(MonoBehaviour b)
         {
-            if (b.destroyed || b.invokes == null) { invoking.Remove(b); return; }
+            if (b.destroyed) { invoking.Remove(b); return; }
             for (int i = 0; i < b.invokes.Count; i++)
             {
-                var (at, every, m) = b.invokes[i];
+                var (at, m) = b.invokes[i];
                 if (at > Time.time + 1e-5f) continue;
-                if (every > 0) b.invokes[i] = (at + every, every, m); else b.invokes.RemoveAt(i--);
+                b.invokes.RemoveAt(i--);
                 Call(b, m);
-                if (b.invokes.Count == 0) break;
             }
         }
 
@@ -83,9 +81,9 @@ namespace UnityEngine
 
         static void EndOfFrame()
         {
-            var due = destroyQueue.Where(d => d.at <= Time.time + 1e-5f).ToList();
-            destroyQueue.RemoveAll(d => due.Contains(d));
-            foreach (var d in due) DestroyNow(d.o);
+            var due = destroyQueue.ToArray();
+            destroyQueue.Clear();
+            foreach (var g in due) DestroyNow(g);
             behaviours.RemoveAll(b => b.destroyed);
             engine.RemoveAll(c => c.destroyed);
             SceneManager.RunPending();
@@ -100,14 +98,12 @@ namespace UnityEngine
             return methods[(t, m)] = mi;
         }
 
-        internal static object Call(MonoBehaviour b, string m, object arg = null)
+        internal static void Call(MonoBehaviour b, string m, object arg = null)
         {
             var mi = Find(b.GetType(), m);
-            var ps = mi?.GetParameters();
-            if (mi == null || (ps.Length == 1 && !ps[0].ParameterType.IsInstanceOfType(arg))) return null;
-            try { return mi.Invoke(b, ps.Length == 1 ? new[] { arg } : null); }
+            if (mi == null) return;
+            try { mi.Invoke(b, mi.GetParameters().Length == 1 ? new[] { arg } : null); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
-            return null;
         }
 
         internal static Component Add(GameObject go, Type t)
@@ -130,7 +126,6 @@ namespace UnityEngine
         static void Wake(MonoBehaviour b)
         {
             b.awoken = true; Call(b, "Awake");
-            if (b._enabled && !b.destroyed && b.gameObject.activeInHierarchy) Call(b, "OnEnable");
         }
 
         // the scene's inspector values: a null public field of an engine or GUI type gets a blank object named after the field
@@ -141,53 +136,33 @@ namespace UnityEngine
             foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
                 var ft = f.FieldType;
-                if (ft.Assembly != own || f.IsInitOnly || Skip(f) || f.IsDefined(typeof(HideInInspector))) continue;
-                if (!typeof(Object).IsAssignableFrom(ft) || ft == typeof(Object) || ft.IsAbstract || f.GetValue(c) != null) continue;
-                var was = makingAsset; makingAsset = c.gameObject.asset;
-                try
+                if (ft.Assembly != own || f.IsDefined(typeof(HideInInspector))) continue;
+                if (!typeof(Object).IsAssignableFrom(ft) || ft == typeof(Object) || f.GetValue(c) != null) continue;
+                object v;
+                if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
                 {
-                    object v;
-                    if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
-                    {
-                        var g = new GameObject(f.Name); g.transform.SetParent(c.transform, false);
-                        v = ft == typeof(GameObject) ? g : ft == typeof(Transform) ? g.transform : g.AddComponent(ft);
-                    }
-                    else { var o = (Object)Activator.CreateInstance(ft, true); o.name = f.Name; v = o; }
-                    f.SetValue(c, v);
+                    var g = new GameObject(f.Name); g.transform.SetParent(c.transform, false);
+                    v = ft == typeof(GameObject) ? g : ft == typeof(Transform) ? g.transform : g.AddComponent(ft);
                 }
-                finally { makingAsset = was; }
+                else { var o = (Object)Activator.CreateInstance(ft, true); o.name = f.Name; v = o; }
+                f.SetValue(c, v);
             }
         }
 
-        internal static void ActiveChanged(GameObject g, bool on)
+        // an object made active: its behaviours not yet awoken (added while inactive) wake
+        internal static void Activated(GameObject g)
         {
-            foreach (var c in g.components.ToArray())
-                if (c is MonoBehaviour b && !b.destroyed)
-                {
-                    if (on) { if (!b.awoken) Wake(b); else if (b._enabled) Call(b, "OnEnable"); }
-                    else if (b.awoken && b._enabled) Call(b, "OnDisable");
-                }
-            foreach (var ch in g.transform.children.ToArray()) if (ch.gameObject.active) ActiveChanged(ch.gameObject, on);
+            foreach (var c in g.components.ToArray()) if (c is MonoBehaviour b && !b.destroyed && !b.awoken) Wake(b);
+            foreach (var ch in g.transform.children.ToArray()) if (ch.gameObject.active) Activated(ch.gameObject);
         }
 
-        internal static void DestroyNow(Object o)
+        internal static void DestroyNow(GameObject g)
         {
-            if (ReferenceEquals(o, null) || o.destroyed) return;
-            if (o is GameObject g)
-            {
-                foreach (var ch in g.transform.children.ToArray()) DestroyNow(ch.gameObject);
-                var was = g.activeInHierarchy;
-                foreach (var c in g.components.ToArray()) if (c is MonoBehaviour b && b.awoken) { if (was && b._enabled) Call(b, "OnDisable"); Call(b, "OnDestroy"); }
-                g.transform._parent?.children.Remove(g.transform);
-                g.destroyed = true; foreach (var c in g.components) c.destroyed = true;
-                objects.Remove(g);
-            }
-            else if (o is Component c && !(c is Transform))
-            {
-                if (c is MonoBehaviour b && b.awoken) { if (b.isActiveAndEnabled) Call(b, "OnDisable"); Call(b, "OnDestroy"); }
-                c.gameObject.components.Remove(c); c.destroyed = true;
-            }
-            else if (!(o is Component)) o.destroyed = true;
+            if (g.destroyed) return;
+            foreach (var ch in g.transform.children.ToArray()) DestroyNow(ch.gameObject);
+            g.transform._parent?.children.Remove(g.transform);
+            g.destroyed = true; foreach (var c in g.components) c.destroyed = true;
+            objects.Remove(g);
         }
 
         internal static void Quit()
@@ -197,21 +172,16 @@ namespace UnityEngine
         }
 
         // Instantiate: a deep copy of the object tree, references inside the tree remapped to the copies
-        internal static Object Clone(Object src, Transform parent, bool place = false, Vector3 pos = default, Quaternion rot = default)
+        internal static Object Clone(Object src)
         {
-            var go = (src as GameObject) ?? (src as Component)?.gameObject;
-            if (go == null) { var o = src.Copy(); o.name = src.name + "(Clone)"; return o; }
+            if (!(src is GameObject go)) { var o = src.Copy(); o.name = src.name + "(Clone)"; return o; }
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            var was = makingAsset; makingAsset = false;
-            GameObject root;
-            try { root = CopyTree(go, map); } finally { makingAsset = was; }
+            var root = CopyTree(go, map);
             root.name = go.name + "(Clone)";
-            if (parent != null) root.transform.SetParent(parent, false);
-            if (place) { root.transform.position = pos; root.transform.rotation = rot; }
             foreach (var p in map.ToArray())
                 if (p.Key is Component sc && !(sc is Transform)) CopyFields(sc, p.Value, sc.GetType(), map);
             foreach (var p in map.ToArray()) if (p.Value is Component c && !(c is Transform)) Register(c);
-            return (Object)map[src];
+            return root;
         }
 
         static GameObject CopyTree(GameObject s, Dictionary<object, object> map)
@@ -221,9 +191,9 @@ namespace UnityEngine
             map[s] = g; map[s.transform] = t;
             foreach (var c in s.components)
             {
-                if (c is Transform || c.destroyed) continue;
+                if (c is Transform) continue;
                 var n = (Component)Activator.CreateInstance(c.GetType(), true); n.go = g; g.components.Add(n); map[c] = n;
-                if (c is Behaviour b) ((Behaviour)n)._enabled = b._enabled;
+                if (c is Behaviour b) ((Behaviour)n).enabled = b.enabled;
             }
             foreach (var ch in s.transform.children) CopyTree(ch.gameObject, map).transform.SetParent(t, false);
             return g;
@@ -234,9 +204,9 @@ namespace UnityEngine
             for (var x = t; x != null && x != typeof(MonoBehaviour) && x != typeof(Behaviour) && x != typeof(Component) && x != typeof(Object) && x != typeof(object); x = x.BaseType)
                 foreach (var f in x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((f.IsInitOnly && f.FieldType.IsValueType) || Skip(f)) continue;
+                    if (Skip(f)) continue;
                     var all = x.Namespace == "UnityEngine" || !(s is Component);
-                    if (!all && ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || Skip(f) || !Kept(f.FieldType))) continue;
+                    if (!all && ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || !Kept(f.FieldType))) continue;
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     f.SetValue(d, CloneValue(f.GetValue(s), map));
                 }
@@ -284,30 +254,26 @@ namespace UnityEngine
         static double _time, _fixed;
         internal static bool inFixed;
         public static float time { get => (float)(inFixed ? _fixed : _time); }
-        public static float deltaTime { get => inFixed ? fixedDeltaTime : _dt; internal set => _dt = value; }
+        public static float deltaTime { get => inFixed ? fixedDeltaTime : _dt; }
         static float _dt;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1;
-        public static float unscaledDeltaTime { get; internal set; }
-        public static float realtimeSinceStartup => (float)_real;
-        static double _real;
+        public static float fixedDeltaTime => 0.02f;
+        public static float realtimeSinceStartup => (float)_time;
         public static int frameCount { get; internal set; }
-        internal static void Advance(float dt, float sdt) { _real += dt; _time += sdt; unscaledDeltaTime = dt; _dt = sdt; }
+        internal static void Advance(float dt) { _time += dt; _dt = dt; }
         internal static void AdvanceFixed() => _fixed += fixedDeltaTime;
-        internal static void Clear() { _time = _fixed = _real = 0; _dt = unscaledDeltaTime = 0; frameCount = 0; fixedDeltaTime = 0.02f; timeScale = 1; inFixed = false; }
+        internal static void Clear() { _time = _fixed = 0; _dt = 0; frameCount = 0; inFixed = false; }
     }
 
     public static class Debug
     {
         public static void Log(object m) { }
-        public static void LogError(object m) => Console.Error.WriteLine(m);
         public static void LogException(Exception e) => Console.Error.WriteLine(e);
     }
 
     public static class Random
     {
         static System.Random rnd = new System.Random();
-        public static int Range(int min, int max) => max <= min ? min : rnd.Next(min, max);
+        public static int Range(int min, int max) => rnd.Next(min, max);
         public static float Range(float min, float max) => min + (float)rnd.NextDouble() * (max - min);
         public static float value => (float)rnd.NextDouble();
     }
