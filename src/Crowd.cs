@@ -53,7 +53,7 @@ public class Crowd : MonoBehaviour {
 			
 			length += p;
 			
-			if(boundsMag <= length - 2){
+			if(boundsMag <= length - 2 || p == 0){
 				GameObject.Destroy(obj);
 				break;
 			}

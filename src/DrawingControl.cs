@@ -12,21 +12,13 @@ public class DrawingControl : MonoBehaviour {
 	private List<LineData> lines;
 	public Material lineMaterial;
 	
-	public float frameRate = .1f;
-	
-	private float time;
-	
 	void Awake() {
 		lines = new List<LineData>();
 	}
 	
 	void OnPostRender() {
-		time += Time.deltaTime;
-		if(time >= frameRate){ 
-			foreach(LineData line in lines) _DrawLines(line.points, line.height, line.color, line.isPolygon);
-			lines.Clear();
-			time = 0; 	
-		}
+		foreach(LineData line in lines) _DrawLines(line.points, line.height, line.color, line.isPolygon);
+		lines.Clear();
 	}
 	
 	public void DrawLines(Vector2[] points, float height, Color color, bool isPolygon) {

@@ -225,6 +225,7 @@ public class EventController : MonoBehaviour
             }
             else icon = GetIcon("whistle");
 
+            _eventName.Text += s;
             _eventIcon.Image = icon;
         }
         else

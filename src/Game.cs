@@ -63,7 +63,8 @@ public static class Game
         _isInitialized  = true;
         _isPC = Application.platform == RuntimePlatform.WindowsPlayer ||
                 Application.platform == RuntimePlatform.WindowsEditor ||
-                Application.platform == RuntimePlatform.OSXPlayer;
+                Application.platform == RuntimePlatform.OSXPlayer ||
+                Application.platform == RuntimePlatform.OSXEditor;
     }
     
 	public static void Reset()

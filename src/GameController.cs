@@ -174,8 +174,9 @@ public class GameController : MonoBehaviour
     void server_cmd_loop(IOHandler handler)
     {
         var cmd = handler.manager.ReadBytes();
-        inputPackage = new InputPackage();
-        inputPackage.LoadData(cmd);
+        var package = new InputPackage();
+        package.LoadData(cmd);
+        inputPackage = package;
 
         var data = ShotBar.current.GetNetworkData();
         handler.manager.WriteBytes(data.GetData());
@@ -246,8 +247,9 @@ public class GameController : MonoBehaviour
             
             //wait response
             var data = client.manager.ReadBytes();
-            shotBarPackage = new ShotBarPackage();
-            shotBarPackage.LoadData(data);
+            var package = new ShotBarPackage();
+            package.LoadData(data);
+            shotBarPackage = package;
 
         } } catch { } // soket kapandi
     }
@@ -542,7 +544,7 @@ public class GameController : MonoBehaviour
             score.Text = res;
 
             EventController.current.Show(eI, 2.5f, new NotifyEvent(_GoalCallBack));
-            if (eI.userTeam == Game.awayTeam) { viewer.PlayAwayGoalSound(); }
+            if (eI.userTeam == Game.awayTeam) { viewer.PlayHomeGoalSound(); }
             else { viewer.PlayAwayGoalSound(); }
         }
         else if (state == GameState.Freekick || state == GameState.Penalty)

@@ -89,9 +89,9 @@ public class GameLoader : MonoBehaviour
 		}
 		else
 		{
-			Light_3d.enabled = true;
-			Light_2d_1.enabled = false;
-			Light_2d_2.enabled = false;
+			Light_3d.enabled = false;
+			Light_2d_1.enabled = true;
+			Light_2d_2.enabled = true;
 		}
 		
 		if (Game.havaDurum == Weather.clear)

@@ -291,6 +291,7 @@ public class GameSystem
     void Restart(EventInfo e)
     {
         lastEvent = e;
+        _assist = null;
         _offside.Clear();
         foreach (BasePlayer p in players)
         {

@@ -317,14 +317,13 @@ public class PlayerCommands : BasePlayerCommands
         float d = own.Distance(target);
         float err = Mathf.Max(0.5f, 5f - data.tech.pass * 0.18f) / team.skill;
         Vector2 aim = own.position2d + Geom.RotatePoint(target - own.position2d, Vector2.zero, Random.Range(-err, err));
-        own.stats.passes++;
         if (longPass) Lofted(aim, type);
         else DoBallShot(aim, Mathf.Clamp(PassSpeed(d, type == ShotType.throughPass ? 5f : 7f), 8f, 26f), 0f, type);
     }
 
     public void RandomAirPassing(Vector2 target, int minError, int maxError, bool toPlayer)
     {
-        Vector2 t = target + RandomDir() * Random.Range(minError, maxError);
+        Vector2 t = target + RandomDir() * Random.Range((float)minError, maxError);
         if (toPlayer)
         {
             bc.targetPlayer = team.ArrangePlayers(t, own)[0];
@@ -336,7 +335,7 @@ public class PlayerCommands : BasePlayerCommands
     public void RandomAirShoting(Vector2 target, int minError, int maxError, bool toPlayer)
     {
         bc.targetPlayer = null;
-        Lofted(target + RandomDir() * Random.Range(minError, maxError), ShotType.randomShot);
+        Lofted(target + RandomDir() * Random.Range((float)minError, maxError), ShotType.randomShot);
     }
 
     // a point in the rival goal, on the side away from the goalkeeper
@@ -405,6 +404,7 @@ public class PlayerCommands : BasePlayerCommands
         {
             own.stats.shots++;
         }
+        else if (pass) own.stats.passes++;
         system.OnKick(own);
         si.targetPlayer = pass ? bc.targetPlayer : null;
         bc.targetPlayer = null;

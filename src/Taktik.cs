@@ -287,6 +287,7 @@ public class Taktik:BaseGUIMenu
 				bool isPlayerChanged = false;
 				foreach(Player p in players)
 				{					
+					if(p.GetTacticalPoint() == null) continue;
 					if(p.obj == null)
 					{
 						isPlayerChanged = true;

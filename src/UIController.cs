@@ -101,6 +101,7 @@ public class UIController : MonoBehaviour
 
         if (Settings.isUserControl && team.isBallOwnerRival)
         {
+            if (_lastShotKey != JKey.none) { _lastShotKey = JKey.none; ShotBar.current.Hide(); }
             PressLoop();
             return;
         }
@@ -159,6 +160,7 @@ public class UIController : MonoBehaviour
             _activePlayer.sprintTime = 0;
             _activePlayer.dribblingTime = 0;
             _activePlayer = null;
+            _lastShotKey = JKey.none;
             ShotBar.current.Hide();
         }
     }

@@ -59,6 +59,7 @@ public class UIController2 : MonoBehaviour
 
         if (team.isBallOwnerRival)
         {
+            if (_lastShotKey != JKey.none) { _lastShotKey = JKey.none; ShotBar.current.Hide(); }
             PressLoop();
             return;
         }
@@ -111,6 +112,7 @@ public class UIController2 : MonoBehaviour
             _activePlayer.sprintTime = 0;
             _activePlayer.dribblingTime = 0;
             _activePlayer = null;
+            _lastShotKey = JKey.none;
             ShotBar.current.Hide();
         }
     }

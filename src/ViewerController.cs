@@ -5,6 +5,7 @@ public class ViewerController : MonoBehaviour
 {
     public AudioClip crowdLoop;
     public AudioClip goalSound;
+    public AudioClip homeGoalSound;
     public AudioClip winnerSound;
 
     public GameSystem system;
@@ -34,6 +35,11 @@ public class ViewerController : MonoBehaviour
     public void PlayAwayGoalSound()
     {
         Play(goalSound);
+    }
+
+    public void PlayHomeGoalSound()
+    {
+        Play(homeGoalSound);
     }
 
     public void PlayWinnerSound()

@@ -48,6 +48,55 @@ public class MatchTests
         Assert.Equal(GameState.Goal, Game.system.state);
         Assert.Equal(1, home.stats.score);
         Assert.Equal(away, Game.system.lastEvent.userTeam);
+        ViewerController viewer = GameController.current.viewer;
+        Assert.Contains(viewer.GetComponents<AudioSource>(), a => a.isPlaying && a.clip == viewer.homeGoalSound);
+    }
+
+    // a kick key held while the side loses the ball: the charge ends, no kick goes off when the ball comes back
+    static void ChargeEnds(BasePlayer mine, BasePlayer rival, System.Action<bool> passKey)
+    {
+        mine.Place(new Vector2(0f, -25f));
+        rival.Place(new Vector2(0f, 25f));
+        // taken by a rival, or loose
+        foreach (bool taken in new[] { true, false })
+        {
+            mine.TakeBall(false);
+            passKey(true);
+            GameHost.Run(0.1f);
+            Assert.True(ShotBar.current.GetNetworkData().visible);
+            mine.noTouchUntil = Time.time + 0.5f;
+            mine.DropBall(new Vector2(0f, 25f));
+            if (taken) rival.TakeBall(false);
+            Runtime.Step(GameHost.Frame);
+            Assert.False(ShotBar.current.GetNetworkData().visible);
+            passKey(false);
+            Runtime.Step(GameHost.Frame);
+            if (taken) rival.DropBall(Vector2.zero);
+            mine.TakeBall(false);
+            for (int i = 0; i < 15; i++)
+            {
+                Runtime.Step(GameHost.Frame);
+                Assert.False(mine.isBallShooting);
+            }
+        }
+    }
+
+    [Fact]
+    public void ChargeEndsWhenTheBallIsLost()
+    {
+        StartMatch();
+        BasePlayer mine = Outfield(Game.myTeam), rival = Outfield(Game.myTeam.rivalTeam);
+        Game.system.GameContinue();
+        foreach (BasePlayer p in Game.system.players) p.DropBall(Vector2.zero);
+        // nobody else to win the ball back
+        Game.myTeam.friends.RemoveAll(x => x != mine);
+        Game.myTeam.rivalTeam.friends.RemoveAll(x => x != rival);
+        ChargeEnds(mine, rival, down => Input.SetKey(KeyCode.S, down));
+        // the other side as a network client plays it: the server hands its input on each frame
+        Game.mode = GameMode.multiPlayer;
+        Game.network = NetworkMode.server;
+        System.Reflection.FieldInfo input = typeof(GameController).GetField("inputPackage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        ChargeEnds(rival, mine, down => input.SetValue(GameController.current, new InputPackage { activeKey = down ? JKey.pass : JKey.none }));
     }
 
     [Fact]

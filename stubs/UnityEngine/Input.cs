@@ -39,7 +39,7 @@ namespace UnityEngine
         internal static void Clear() { held.Clear(); down.Clear(); up.Clear(); nextDown.Clear(); nextUp.Clear(); mousePosition = Vector3.zero; }
     }
 
-    public enum RuntimePlatform { OSXPlayer, WindowsPlayer, WindowsEditor }
+    public enum RuntimePlatform { OSXPlayer, OSXEditor, WindowsPlayer, WindowsEditor }
 
     public static class Application
     {
