@@ -117,6 +117,7 @@ public class ComboBoxControl : MonoBehaviour
         }
 
         this.selItem = null;
+        this._itemIndex = -1;
         this.items.Clear();
         this.UpdateScrollSize();
     }

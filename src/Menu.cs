@@ -174,7 +174,7 @@ public class Menu : BaseGUIMenu
 
     public static void ShowScore(int score)
     {
-        current.GetControl("score").Visible = false;
+        current.GetControl("score").Visible = true;
         current.GetControl("score").FindControl("text").Text = "XP " + score;
     }
 

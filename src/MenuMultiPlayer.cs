@@ -37,6 +37,7 @@ public class MenuMultiPlayer : BaseGUIMenu
 	protected override void OnShow()
 	{
 		_selRow = null;
+		_start = 0;
 		Menu2.current.SetHeader("MULTI PLAYER", string.Empty);
 		Menu2.current.SetInfo("SELECT YOUR TEAM");
 		

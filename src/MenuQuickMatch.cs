@@ -47,6 +47,8 @@ public class MenuQuickMatch : BaseGUIMenu
 	{
 		_selRow1 = null;
 		_selRow2 = null;
+		_start1 = 0;
+		_start2 = 0;
 		Menu2.current.SetHeader("QUICK MATCH", string.Empty);
 		Menu2.current.SetInfo("SELECT TEAMS");
 		
@@ -208,6 +210,8 @@ public class MenuQuickMatch : BaseGUIMenu
 	{
 		if(_selRow1 != null && _selRow2 != null)
 		{
+			User.SetupTeam(_selRow1.items["team"] as DataTeam);
+			Rival.SetupTeam(_selRow2.items["team"] as DataTeam);
 			Menu2.Pass(this, Menu_Taktik.current);
 		}
 		else if(_selRow1 == null)

@@ -184,6 +184,10 @@ public class MenuTournament : BaseGUIMenu
 		
 		grid_m1.control.FindControl("_rowsGroup").SetColor(white);
 		grid_m1.control.FindControl("_columnText").SetColor(gray);
+		grid_m2.control.FindControl("_rowsGroup").SetColor(white);
+		grid_m2.control.FindControl("_columnText").SetColor(gray);
+		grid_m3.control.FindControl("_rowsGroup").SetColor(white);
+		grid_m3.control.FindControl("_columnText").SetColor(gray);
 	}
 	
 	private void UpdateTabButtons()

@@ -122,7 +122,7 @@ public class Menu_SezonSonu : BaseGUIMenu
 	
 	void Update()
 	{
-		if(Input.GetKeyUp(KeyCode.A))
+		if(control.Visible && Input.GetKeyUp(KeyCode.A))
 			OnShow();
 	}
 	

@@ -211,8 +211,8 @@ public class TacticsEditorHandler : MonoBehaviour
         {
             Vector2 temp;
 
-            temp.x = _control.Position.x + _control.Position.width / 2;
-            temp.y = _control.Position.y + _control.Position.height / 2;
+            temp.x = _control.AbsolutePosition.x + _control.Position.width / 2;
+            temp.y = _control.AbsolutePosition.y + _control.Position.height / 2;
 
             return temp;
         }

@@ -93,7 +93,7 @@ public class JQ : MonoBehaviour
         _removeList = new List<JQObject>();
     }
 
-    void OnGUI()
+    void Update()
     {
         if (_objects == null)
         {
@@ -113,9 +113,10 @@ public class JQ : MonoBehaviour
                         obj.Loop(Time.deltaTime);
                     }
                 }
-                catch
+                catch (System.Exception e)
                 {
                     // MEGA ERROR
+                    Debug.LogException(e);
                     _removeList.Add(obj);
                     continue;
                 }

@@ -48,6 +48,7 @@ public class MenuTests
         Assert.Equal(13, table.Split('\n').Length);
         Assert.All(table.Split('\n'), x => Assert.EndsWith("| 0 | 0 | 0 | 0 | 0 | 0 | 0 | 0", x));
         Assert.Contains("GALATASARAY *", table);
+        Assert.Contains("Menu/score/text: XP 0", screen);
         Assert.Contains("WEEK 1", screen);
         Assert.Equal(7, Rows(screen, "grid_allFixture").Split('\n').Length);
         Assert.Contains("GS *", Rows(screen, "grid_allFixture"));
@@ -136,6 +137,12 @@ public class MenuTests
         Assert.Equal(32, groups.SelectMany(g => g.teams).Select(t => t.id).Distinct().Count());
         Assert.Contains("Galatasaray *", Rows(screen, "grid_standing"));
         Assert.True(DataFile.Exists("game_1_2"));
+
+        // a group opened from all the tables, then the next group
+        TestHost.Do("click btn all groups");
+        TestHost.Do("click all groups/group" + (groups[3].id + 1));
+        screen = TestHost.Do("click btn next group");
+        Assert.All(groups[4].teams, t => Assert.Contains(t.ad, Rows(screen, "grid_standing")));
     }
 
     [Fact]
