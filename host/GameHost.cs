@@ -69,8 +69,9 @@ public static class GameHost
                     string[] a = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     KeyCode key;
                     if (a.Length == 0 || !Enum.TryParse(a[0], true, out key)) return "error: no key " + arg;
+                    float seconds = a.Length > 1 ? float.Parse(a[1], CultureInfo.InvariantCulture) : Frame;
                     Input.SetKey(key, true);
-                    Run(a.Length > 1 ? float.Parse(a[1], CultureInfo.InvariantCulture) : Frame);
+                    Run(seconds);
                     string held = Screen();
                     Input.SetKey(key, false);
                     Runtime.Step(Frame);
@@ -106,12 +107,13 @@ public static class GameHost
     public static BitControl Find(string path)
     {
         BitControl found = null;
+        int count = 0;
         foreach (KeyValuePair<string, BitControl> p in Shown())
         {
             if (p.Key == path) return p.Value;
-            if (p.Key.EndsWith("/" + path)) found = found == null ? p.Value : null;
+            if (p.Key.EndsWith("/" + path) && count++ == 0) found = p.Value;
         }
-        return found;
+        return count == 1 ? found : null;
     }
 
     static List<KeyValuePair<string, BitControl>> Shown()

@@ -4,6 +4,7 @@ using System.Text;
 // Soket uzerinde boyu onde yazilan mesajlar; soket kapaninca okuma ve yazma hata firlatir
 public class IOManager
 {
+    const int MaxMessageLength = 1 << 20;
     BinaryReader reader;
     BinaryWriter writer;
 
@@ -26,6 +27,7 @@ public class IOManager
     public byte[] ReadBytes()
     {
         int n = reader.ReadInt32();
+        if (n < 0 || n > MaxMessageLength) throw new InvalidDataException();
         var data = reader.ReadBytes(n);
         if (data.Length < n) throw new EndOfStreamException();
         return data;

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class HostTests
@@ -11,6 +12,11 @@ public class HostTests
         foreach (string tab in new[] { "LEAGUES", "CUPS", "MATCHES", "SHOP" })
             Assert.Contains(tab, screen);
         Assert.Contains("NEW LEAGUE", screen);
+        // an ending that several shown controls share names none of them
+        Assert.StartsWith("error", GameHost.Execute("click text"));
+        // a key held for a time that is no number is not held
+        Assert.StartsWith("error", GameHost.Execute("key D x"));
+        Assert.False(Input.GetKey(KeyCode.D));
         Assert.Contains("NEW MATCH", TestHost.Click("MATCHES"));
         Assert.StartsWith("error", GameHost.Execute("click no/such/control"));
         Assert.StartsWith("error", GameHost.Execute("jump"));
