@@ -151,7 +151,7 @@ public class UIController : MonoBehaviour
                 if (Input.GetMouseButtonUp(0))
                 {
                     var target = Gui.ScreenToWorld2(Cam.game);
-                    DoShooting2(target);
+                    DoShootingAt(target);
                 }
             }
         }
@@ -564,13 +564,13 @@ public class UIController : MonoBehaviour
     #region AutoShooting
     TargetPointer _lastPointer;
     
-    public void StaticShooting2(BasePlayer player, Vector2 target)
+    public void StaticShootingAt(BasePlayer player, Vector2 target)
     {
         _activePlayer = player;
-        DoShooting2(target);
+        DoShootingAt(target);
     }
 
-    void DoShooting2(Vector2 target)
+    void DoShootingAt(Vector2 target)
     {
         bool longPass = false;
         ShotType type = ShotType.normalPass;
