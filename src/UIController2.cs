@@ -269,24 +269,24 @@ public class UIController2 : MonoBehaviour
         }
         else if (type == ShotType.normalPass || type == ShotType.throughPass)
         {
-            BasePlayer _targetPlayer = SelectPassPlayer(_activePlayer, direction, _shotKeyPressTime);
-            Vector2 target = _targetPlayer.position2d;
+            BasePlayer targetPlayer = SelectPassPlayer(_activePlayer, direction, _shotKeyPressTime);
+            Vector2 target = targetPlayer.position2d;
 
-            if (!team.isGameContinue && _activePlayer.Distance(_targetPlayer) > 20)
+            if (!team.isGameContinue && _activePlayer.Distance(targetPlayer) > 20)
             {
                 Region pathArea = new Region(_activePlayer.position2d, target, 1);
-                _activePlayer.cmd.MakePass(_targetPlayer, target, type, team.ScanRivals(pathArea));
+                _activePlayer.cmd.MakePass(targetPlayer, target, type, team.ScanRivals(pathArea));
             }
             else
             {
-                if (type == ShotType.throughPass && _targetPlayer.rivalGoalXDistance > 4)
+                if (type == ShotType.throughPass && targetPlayer.rivalGoalXDistance > 4)
                 {
                     float dist = 0;
-                    if (_targetPlayer.rivalGoalXDistance > 60)
+                    if (targetPlayer.rivalGoalXDistance > 60)
                     {
                         dist = 3;
                     }
-                    else if (_targetPlayer.rivalGoalXDistance < 8)
+                    else if (targetPlayer.rivalGoalXDistance < 8)
                     {
                         dist = 3;
                     }
@@ -295,7 +295,7 @@ public class UIController2 : MonoBehaviour
                         dist = 6;
                     }
 
-                    target = _targetPlayer.position2d + (team.vector.front * dist);
+                    target = targetPlayer.position2d + (team.vector.front * dist);
                 }
 
                 target = GetBestPassPoint(_activePlayer.position2d, target);
@@ -303,12 +303,12 @@ public class UIController2 : MonoBehaviour
                 if (_activePlayer.pd.areaLevel > 0 && _activePlayer.pd.areaLevel < 5 && _activePlayer.pd.wingLevel > 2 && Geom.DirectionsAngle(team.vector.front, direction) < 30)
                 {
                     target = _activePlayer.position2d + (team.vector.front * 15);
-                    _targetPlayer = team.ArrangePlayers(target, _activePlayer)[0];
+                    targetPlayer = team.ArrangePlayers(target, _activePlayer)[0];
                 }
 
                 ShotInfo info = GetPassShotInfo(_shotKeyPressTime);
 
-                _activePlayer.cmd.bc.targetPlayer = _targetPlayer;
+                _activePlayer.cmd.bc.targetPlayer = targetPlayer;
                 _activePlayer.cmd.DoBallShot(target, info.speed, info.angle, type);
             }
         }
