@@ -40,7 +40,7 @@ public class Crowd : MonoBehaviour {
 		float length = 0;
 
 		while(boundsMag > length){			
-			var obj = (GameObject.Instantiate(Geom.SelectRandomObject(objects) as GameObject) as GameObject);
+			var obj = GameObject.Instantiate(Geom.SelectRandomObject(objects) as GameObject);
 			var rr = obj.GetComponent<Renderer>();
    			if(rr == null) rr = Trans.GetChild(obj, meshObjName).GetComponent<Renderer>();
 			
