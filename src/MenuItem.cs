@@ -15,8 +15,8 @@ public class MenuItem : MonoBehaviour
             return;
         }
         BitControl source = Menu.current.GetControl("_btn");
-        float num = source.Parent.Size.Width / buttons.Length / 2f;
-        float num2 = num;
+        float halfSlot = source.Parent.Size.Width / buttons.Length / 2f;
+        float centerX = halfSlot;
         for (int i = 0; i < buttons.Length; i++)
         {
             BitControl control = UnityEngine.Object.Instantiate(source.gameObject).GetComponent<BitControl>();
@@ -26,21 +26,21 @@ public class MenuItem : MonoBehaviour
             control.Visible = true;
             control.Parent = source.Parent;
             control.FindControl("text").Text = buttons[i].ToUpper();
-            int num3 = (buttons[i].Length + 1) * 13;
+            int width = (buttons[i].Length + 1) * 13;
             if (icons != null && icons.Length > i && icons[i] != null)
             {
-                num3 += 35;
+                width += 35;
                 control.FindControl("icon").Image = icons[i];
                 control.FindControl("text").textAnchor = TextAnchor.MiddleLeft;
                 control.FindControl("text").Location = new Point(35f, control.FindControl("text").Location.Y);
             }
-            control.Size = new Size(num3, control.Size.Height);
-            control.FindControl("text").Size = new Size(num3, control.Size.Height);
+            control.Size = new Size(width, control.Size.Height);
+            control.FindControl("text").Size = new Size(width, control.Size.Height);
             if (buttons[i].Length > 9) {
                 control.FindControl("text").fontSize = 18;
             }
-            control.Location = new Point(num2 - control.Size.Width / 2f, 0f);
-            num2 += num * ((buttons.Length > 3) ? 2f : 1.75f);
+            control.Location = new Point(centerX - control.Size.Width / 2f, 0f);
+            centerX += halfSlot * ((buttons.Length > 3) ? 2f : 1.75f);
             control.MouseClick += Btn_Click;
         }
     }
@@ -52,8 +52,7 @@ public class MenuItem : MonoBehaviour
         {
             return;
         }
-        bool flag = GetComponent<BaseGUIMenu>().OnMenuClick((int)bitControl.Data);
-        if (!flag)
+        if (!GetComponent<BaseGUIMenu>().OnMenuClick((int)bitControl.Data))
         {
             return;
         }
