@@ -14,10 +14,6 @@ public class Menu_Ana : BaseGUIMenu
     private List<GameData[]> _cupGames;
     private GameData _selGame;
 
-    public Menu_Ana()
-    {
-    }
-
     protected override void OnAwake()
     {
         current = this;
@@ -28,8 +24,7 @@ public class Menu_Ana : BaseGUIMenu
     protected override void OnStart()
     {
         AddClick(btn_new, Btn_NewClick);
-        BitGroup[] array = rowTemplates;
-        foreach (BitGroup bitGroup in array)
+        foreach (BitGroup bitGroup in rowTemplates)
         {
             bitGroup.Visible = false;
         }
