@@ -28,12 +28,12 @@ public class Menu_Gruplar : BaseGUIMenu
     {
         // Hafta Maclari Grid
         foreach (var grid in grid_weeks)
-            grid.NewRowAdded = NewRowAdded2;
+            grid.NewRowAdded = MatchRowAdded;
 
         // Grup Maclari grid
         foreach (var grid in grid_matches)
         {
-            grid.NewRowAdded = NewRowAdded2;
+            grid.NewRowAdded = MatchRowAdded;
             grid.RowMouseClick = GroupRow_Click;
             AddClick(grid.control, OpenGroup_Click);
         }
@@ -41,12 +41,12 @@ public class Menu_Gruplar : BaseGUIMenu
         // Grup grid
         foreach (var grid in grid_groups)
         {
-            grid.NewRowAdded = NewRowAdded;
+            grid.NewRowAdded = StandingRowAdded;
             grid.RowMouseClick = GroupRow_Click;
             AddClick(grid.control, OpenGroup_Click);
         }
 
-        grid_standing.NewRowAdded = NewRowAdded;
+        grid_standing.NewRowAdded = StandingRowAdded;
 
         AddClick(GetControl("btn back group"), BackGroup_Click);
         AddClick(GetControl("btn next group"), NextGroup_Click);
@@ -123,7 +123,7 @@ public class Menu_Gruplar : BaseGUIMenu
         grid.columnText = "Group " + group.name;
     }
 
-    void NewRowAdded(object sender, GridRow row)
+    void StandingRowAdded(object sender, GridRow row)
     {
         if ((int)row.items["t_id"] == User.team.id)
         {
@@ -163,7 +163,7 @@ public class Menu_Gruplar : BaseGUIMenu
         grid.control.FindControl("status").Color = c;
     }
 
-    void NewRowAdded2(object sender, GridRow row)
+    void MatchRowAdded(object sender, GridRow row)
     {
         var uid = User.team.id.ToString();
         if (row.items["t1_id"].ToString() == uid)
