@@ -27,7 +27,7 @@ public class Menu_PuanDurumu : BaseGUIMenu
 
 	int _showGrid;
 	int _week;
-	int _week2;
+	int _teamFixtureWeek;
 
 	int _limitCL = 4;
 	int _limitEL = 7;
@@ -40,10 +40,10 @@ public class Menu_PuanDurumu : BaseGUIMenu
 
 	protected override void OnStart()
 	{
-		grid_standing1.NewRowAdded = NewRowAdded;
-		grid_standing2.NewRowAdded = NewRowAdded;
-		grid_allFixture.NewRowAdded = NewRowAdded2;
-		grid_teamFixture.NewRowAdded = NewRowAdded3;
+		grid_standing1.NewRowAdded = StandingRowAdded;
+		grid_standing2.NewRowAdded = StandingRowAdded;
+		grid_allFixture.NewRowAdded = AllFixtureRowAdded;
+		grid_teamFixture.NewRowAdded = TeamFixtureRowAdded;
 
 		panelOrg.Visible = false;
 		panelOrg.FindControl("org1").MouseClick += Org_Click; 
@@ -59,10 +59,10 @@ public class Menu_PuanDurumu : BaseGUIMenu
 
 	protected override void OnShow()
 	{
-		int k = League.group.GetTeamStats(User.team.id).num;
+		int pos = League.group.GetTeamStats(User.team.id).num;
 		_week = League.group.week;
-		_week2 = 1;
-		_showGrid = (k < 11) ? 1 : 2;
+		_teamFixtureWeek = 1;
+		_showGrid = (pos < 11) ? 1 : 2;
 		
 		Standing_Click(null, new MouseEventArgs());
 		Btn_AllFixtureClick(null, new MouseEventArgs());
@@ -70,9 +70,9 @@ public class Menu_PuanDurumu : BaseGUIMenu
 
 	public void UpdateOrgPanelState()
 	{
-		int k = League.group.GetTeamStats(User.team.id).num;
+		int pos = League.group.GetTeamStats(User.team.id).num;
 
-		if (League.group.isCompleted && k < _limitEL && !DataFile.Exists("game_" + League.orgId + "_2"))
+		if (League.group.isCompleted && pos < _limitEL && !DataFile.Exists("game_" + League.orgId + "_2"))
 		{
 			panelOrg.Visible = true;
 			JQ.Move(panelOrg, new Vector2(0, Screen.height), new Vector2(0, 300 + 130), 200);
@@ -80,7 +80,7 @@ public class Menu_PuanDurumu : BaseGUIMenu
 			BitControl c1 = panelOrg.FindControl("org1");
 			BitControl c2 = panelOrg.FindControl("org2");
 
-			if (k < _limitCL)
+			if (pos < _limitCL)
 			{
 				c1.Visible = true;
 				c2.Visible = true;
@@ -169,7 +169,7 @@ public class Menu_PuanDurumu : BaseGUIMenu
 		grid.BindTable(table);
 	}
 
-	void NewRowAdded(object sender, GridRow row)
+	void StandingRowAdded(object sender, GridRow row)
 	{
 		if (int.Parse(row.items["t_id"].ToString()) == User.team.id)
 		{
@@ -180,29 +180,29 @@ public class Menu_PuanDurumu : BaseGUIMenu
 
 		row["status"].Visible = Game.gameCount > 0 && !League.group.isCompleted;
 
-		int k = row.intValue("num");
+		int pos = row.intValue("num");
 
 		// cup
-		if (k == 1 && League.group.isCompleted)
+		if (pos == 1 && League.group.isCompleted)
 		{
 			row["cup"].Visible = true;
 			row["cup"].Image = iconCup;
 		}
 
         // CL / EL
-        if (k < _limitCL)
+        if (pos < _limitCL)
         {
             row["lig"].Visible = true;
             row["lig"].Image = iconCL;
         }
-        else if (k < _limitEL)
+        else if (pos < _limitEL)
 		{
 			row["lig"].Visible = true;
 			row["lig"].Image = iconEL;
 		}
 	}
 
-	void NewRowAdded2(object sender, GridRow row)
+	void AllFixtureRowAdded(object sender, GridRow row)
 	{
 		string teamId = User.team.id.ToString();
 		if (row.items["t1_id"].ToString() == teamId)
@@ -222,7 +222,7 @@ public class Menu_PuanDurumu : BaseGUIMenu
 		}
 	}
 
-	void NewRowAdded3(object sender, GridRow row)
+	void TeamFixtureRowAdded(object sender, GridRow row)
 	{
 		string teamId = User.team.id.ToString();
 		if (row.items["t1_id"].ToString() == teamId)
@@ -298,11 +298,11 @@ public class Menu_PuanDurumu : BaseGUIMenu
 		}
 		else if (grid_teamFixture.control.Visible)
 		{
-			_week2 -= 9;
-			if (_week2 < 1)
-				_week2 = 1;
+			_teamFixtureWeek -= 9;
+			if (_teamFixtureWeek < 1)
+				_teamFixtureWeek = 1;
 
-			LoadTeamMatches(_week2);
+			LoadTeamMatches(_teamFixtureWeek);
 		}
 	}
 
@@ -318,11 +318,11 @@ public class Menu_PuanDurumu : BaseGUIMenu
 		}
 		else if (grid_teamFixture.control.Visible)
 		{
-			_week2 += 9;
-			if (_week2 > League.group.weekCount - 9)
-				_week2 = League.group.weekCount - 9;
+			_teamFixtureWeek += 9;
+			if (_teamFixtureWeek > League.group.weekCount - 9)
+				_teamFixtureWeek = League.group.weekCount - 9;
 
-			LoadTeamMatches(_week2);
+			LoadTeamMatches(_teamFixtureWeek);
 		}
 	}
 
@@ -345,6 +345,6 @@ public class Menu_PuanDurumu : BaseGUIMenu
 		grid_allFixture.control.Visible = false;
 		grid_teamFixture.control.Visible = true;
 
-		LoadTeamMatches(_week2);
+		LoadTeamMatches(_teamFixtureWeek);
 	}
 }
