@@ -130,10 +130,10 @@ public class Menu_SezonSonu : BaseGUIMenu
 	void Do_ScaleStar(BitControl c)
 	{
 		JQ.Show(c);
-		JQ.Scale(c, 0.01f, 2.25f, 2, new JQEvent(Do_ScaleStar2));
+		JQ.Scale(c, 0.01f, 2.25f, 2, new JQEvent(Do_ScaleStarBack));
 	}
 	
-	void Do_ScaleStar2(BitControl c)
+	void Do_ScaleStarBack(BitControl c)
 	{
 		JQ.Scale(c, 1f, 1.5f);
 	}
@@ -143,10 +143,10 @@ public class Menu_SezonSonu : BaseGUIMenu
 	{
 		JQ.Rotate(c, 100, 50);
 		JQ.Fade(c, 0f, 1f, 1);
-		JQ.Scale(c, 0.1f, 1.75f, 1, new JQEvent(Do_ScaleGlare2));
+		JQ.Scale(c, 0.1f, 1.75f, 1, new JQEvent(Do_FadeOutGlare));
 	}
 	
-	void Do_ScaleGlare2(BitControl c)
+	void Do_FadeOutGlare(BitControl c)
 	{
 		if(!control.Visible)
 			return;
