@@ -294,8 +294,8 @@ public class Menu_Turnuva : BaseGUIMenu
 
     void CreateGroups(Phase oldPhase, Phase nextPhase)
     {
-        List<object> ordiu = new List<object>();
-        List<object> cepha = new List<object>();
+        List<object> pot1 = new List<object>();
+        List<object> pot2 = new List<object>();
 
         var groups = League.GetGroups(oldPhase);
 
@@ -306,19 +306,19 @@ public class Menu_Turnuva : BaseGUIMenu
                 foreach(DataMatchStats stats in group.stats)
                 {
                     if(stats.num == 1) 
-                        ordiu.Add(stats.team);
+                        pot1.Add(stats.team);
                     if(stats.num == 2) 
-                        cepha.Add(stats.team);
+                        pot2.Add(stats.team);
                 }
             }
             
             // Play Off Oraný 3 te 6 olunca 5 inci
             if(groups.Count == 6)
             {
-                ordiu.Add(GetStatsTeam(groups[0], 3));
-                cepha.Add(GetStatsTeam(groups[1], 3));
-                ordiu.Add(GetStatsTeam(groups[2], 3));
-                cepha.Add(GetStatsTeam(groups[3], 3));
+                pot1.Add(GetStatsTeam(groups[0], 3));
+                pot2.Add(GetStatsTeam(groups[1], 3));
+                pot1.Add(GetStatsTeam(groups[2], 3));
+                pot2.Add(GetStatsTeam(groups[3], 3));
             }
         }
         else
@@ -330,29 +330,29 @@ public class Menu_Turnuva : BaseGUIMenu
                 {
                     if(stats.num == 1) 
                     {
-                        if(ordiu.Count < mid)
-                            ordiu.Add(stats.team);
+                        if(pot1.Count < mid)
+                            pot1.Add(stats.team);
                         else
-                            cepha.Add(stats.team);
+                            pot2.Add(stats.team);
                     }
                 }
             }
         }
         
-        while(ordiu.Count > 0 && cepha.Count > 0)
+        while(pot1.Count > 0 && pot2.Count > 0)
         {
             var gr = new List<DataTeam>();
-            DataTeam t1 = Geom.SelectRandomObject(ordiu) as DataTeam;
-            DataTeam t2 = Geom.SelectRandomObject(cepha) as DataTeam;
+            DataTeam t1 = Geom.SelectRandomObject(pot1) as DataTeam;
+            DataTeam t2 = Geom.SelectRandomObject(pot2) as DataTeam;
 
             if(oldPhase == Phase.groups)
             {
                 // Ayný gruptan gelmesinler
                 if(League.GetGroup(Phase.groups, t1) == League.GetGroup(Phase.groups, t2))
                 {
-                    while(cepha.Count > 1)
+                    while(pot2.Count > 1)
                     {
-                        DataTeam newt = Geom.SelectRandomObject(cepha) as DataTeam;
+                        DataTeam newt = Geom.SelectRandomObject(pot2) as DataTeam;
                         if(t2 != newt)
                         { 
                             t2 = newt;
@@ -364,8 +364,8 @@ public class Menu_Turnuva : BaseGUIMenu
 
             gr.Add(t1);
             gr.Add(t2);
-            ordiu.Remove(t1);
-            cepha.Remove(t2);
+            pot1.Remove(t1);
+            pot2.Remove(t2);
 
             int win = 1;
             if(nextPhase < Phase.final)
