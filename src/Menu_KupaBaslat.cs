@@ -118,23 +118,23 @@ public class Menu_KupaBaslat : BaseGUIMenu
 
     void CreatePlayoff()
     {
-        var rand = new List<DataTeam>();
-        foreach (var srand in _teams)
+        var rivals = new List<DataTeam>();
+        foreach (var team in _teams)
         {
-            if (_myTeam.id != srand.id && _myTeam.bolge == srand.bolge)
+            if (_myTeam.id != team.id && _myTeam.bolge == team.bolge)
             {
-                if (srand.torba == 0 || srand.torba == 4)
-                    rand.Add(srand);
+                if (team.torba == 0 || team.torba == 4)
+                    rivals.Add(team);
             }
         }
 
         var teams1 = new List<DataTeam>();
         var teams2 = new List<DataTeam>();
         teams1.Add(_myTeam);
-        teams1.Add(Geom.SelectRandomObject(rand.ToArray()) as DataTeam);
-        rand.Remove(teams1[1]);
+        teams1.Add(Geom.SelectRandomObject(rivals.ToArray()) as DataTeam);
+        rivals.Remove(teams1[1]);
         teams2.Add(_myTeam);
-        teams2.Add(Geom.SelectRandomObject(rand.ToArray()) as DataTeam);
+        teams2.Add(Geom.SelectRandomObject(rivals.ToArray()) as DataTeam);
 
         League.SetValues(Phase.playoff1, 0, false, false);
         League.Initialize(null, _org);
