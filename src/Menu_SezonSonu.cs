@@ -41,7 +41,7 @@ public class Menu_SezonSonu : BaseGUIMenu
 			GetControl("cup").Location = new Point(Screen.width/2.5f, GetControl("cup").Location.Y);
 		}
 		
-		// SHOOTING STAR ANIMÝ
+		// SHOOTING STAR ANIMİ
 		if(isFirstShow)
         {
             foreach(BitControl c in glares)

@@ -42,7 +42,7 @@ public class Menu_Turnuva : BaseGUIMenu
 			NavBar.SetTitle(League.org.ad, League.org.flag);
 		}
 		
-		// SONLANMIÞ TURNUVA
+		// SONLANMIŞ TURNUVA
 		if(League.phase == Phase.final && League.GetGroups(Phase.final)[0].isCompleted
             && Menu.lastMenu != Menu_SezonSonu.current && Menu.lastMenu != Menu_Ayarlar.current) 
 		{
@@ -155,7 +155,7 @@ public class Menu_Turnuva : BaseGUIMenu
 			return;
 		}
 		
-		// TURNUVA SONLANMIÞ
+		// TURNUVA SONLANMIŞ
 		if(League.phase == Phase.final && League.GetGroups(Phase.final)[0].isCompleted)
 		{
 			Menu.Show(Menu_SezonSonu.current);
@@ -235,7 +235,7 @@ public class Menu_Turnuva : BaseGUIMenu
 	
     void CheckTournamentStatus()
     {
-		// Turnuva grubu þu anda bitti. Eliminate etmek yada yeni gruþ oluþtur
+		// Turnuva grubu şu anda bitti. Eliminate etmek yada yeni gruş oluştur
 		GroupManager group = League.GetGroup(League.phase, User.team);
         int pos = group.GetTeamStats(User.team.id).num;
         if(group.isCompleted) 
@@ -243,12 +243,12 @@ public class Menu_Turnuva : BaseGUIMenu
             // Playoff Tie Break'te
             if(group.phase == Phase.playoff1 || group.phase == Phase.playoff2)
             {
-                // Gruptan çýkamamýþ
+                // Gruptan çıkamamış
                 if(pos > 1)
                 {
                     League.eliminated = true;
                 }
-                // Ýkinci Tie Break'te /
+                // İkinci Tie Break'te /
                 else if(group.phase == Phase.playoff1)
                 {
                     // Final TIE BREAK'e yükselt
@@ -256,13 +256,13 @@ public class Menu_Turnuva : BaseGUIMenu
                 }
                 else if(group.phase == Phase.playoff2)
                 {
-                    // Ýlk kez açýlýyor
-                    // Cup Geçiþi
+                    // İlk kez açılıyor
+                    // Cup Geçişi
                     if(!DataFile.Exists("game_" + League.orgId + "_2"))
                         Menu_Raundlar.current.ShowOrgPanel();
                 }
             }
-            // Gruplar PlayOff Gruplardan kaldýrýldýysa çký
+            // Gruplar PlayOff Gruplardan kaldırıldıysa çkı
             else if((group.phase == Phase.groups && pos < 3) || pos < 2)
             {
 				// CONF CUP
@@ -273,7 +273,7 @@ public class Menu_Turnuva : BaseGUIMenu
                     
 				CreateGroups(group.phase, League.phase);
             }
-            // Gruplardan elenmiþ
+            // Gruplardan elenmiş
             else
             {
                 League.eliminated = true;
@@ -312,7 +312,7 @@ public class Menu_Turnuva : BaseGUIMenu
                 }
             }
             
-            // Play Off Oraný 3 te 6 olunca 5 inci
+            // Play Off Oranı 3 te 6 olunca 5 inci
             if(groups.Count == 6)
             {
                 pot1.Add(GetStatsTeam(groups[0], 3));
@@ -347,7 +347,7 @@ public class Menu_Turnuva : BaseGUIMenu
 
             if(oldPhase == Phase.groups)
             {
-                // Ayný gruptan gelmesinler
+                // Aynı gruptan gelmesinler
                 if(League.GetGroup(Phase.groups, t1) == League.GetGroup(Phase.groups, t2))
                 {
                     while(pot2.Count > 1)
