@@ -421,14 +421,14 @@ public class GameController : MonoBehaviour
     {
 
         if (system.ball.owner.isBallDribbling || system.ball.owner.isBallHandHold)
-            _ShowDribblePointer1();
+            _ShowOwnerPointer();
         else
         if (system.state != GameState.Continue && system.ball.Distance(system.lastEvent.usePoint) < 1f)
-            _ShowDribblePointer2();
+            _ShowRestartPointer();
     } // ShowDribblePointer
 
-    #region _ShowDribblePointer(1-2)
-    void _ShowDribblePointer1()
+    #region _ShowOwnerPointer, _ShowRestartPointer
+    void _ShowOwnerPointer()
     {
         Vector2 d = UIController.current.direction;
         BasePlayer p = Game.ball.owner;
@@ -438,9 +438,9 @@ public class GameController : MonoBehaviour
         pp.enabled = true;
         pp.transform.position = p.position;
         pp.transform.forward = d.V2ToV3();
-    } // _ShowDribblePointer1
+    } // _ShowOwnerPointer
 
-    void _ShowDribblePointer2()
+    void _ShowRestartPointer()
     {
         Vector2 d = UIController.current.direction;
         BasePlayer p = Game.ball.owner;
@@ -456,7 +456,7 @@ public class GameController : MonoBehaviour
         pp.enabled = true;
         pp.transform.position = Game.ball.position;
         pp.transform.forward = d.V2ToV3();
-    } // _ShowDribblePointer2
+    } // _ShowRestartPointer
     #endregion
 
 
