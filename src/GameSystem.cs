@@ -4,7 +4,7 @@ using System.Collections.Generic;
 // The referee, the clock and the state machine of a match
 public class GameSystem
 {
-    const float goalLine = 55f;
+    public const float goalLine = 55f;
     const float barHeight = 2.44f;
     const float touchLine = 32.2f;
 

@@ -56,8 +56,8 @@ public class GoalkeeperController
         Vector2 v = _team.zone.ToLocal(new Vector2(v3.x, v3.z));
         Vector2 p = _team.zone.ToLocal(ball.position2d);
         if (v.x > -6f) return false;
-        t = (p.x + 55f) / -v.x;
-        cross = new Vector2(-55f, p.y + v.y * t);
+        t = (p.x + GameSystem.goalLine) / -v.x;
+        cross = new Vector2(-GameSystem.goalLine, p.y + v.y * t);
         return t < 2f && Mathf.Abs(cross.y) < 5f;
     }
 

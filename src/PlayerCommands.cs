@@ -344,7 +344,7 @@ public class PlayerCommands : BasePlayerCommands
         BasePlayer gk = rivalTeam.goalkeeper;
         float side = gk != null ? (rivalZone.ToLocal(gk.position2d).y > 0f ? -1f : 1f) : (Random.value < 0.5f ? -1f : 1f);
         float y = exact ? side * 2.6f : side * Random.Range(1.5f, 3.2f);
-        return rivalZone.ToWorld(new Vector2(-55f, y));
+        return rivalZone.ToWorld(new Vector2(-GameSystem.goalLine, y));
     }
 
     public void MakeGoalShot(Vector2 target, bool freekick, bool penalty)

@@ -28,7 +28,7 @@ public class ViewerController : MonoBehaviour
     {
         if (ball == null) return;
         if (!_loop.isPlaying) _loop.Play();
-        float d = 55f - Mathf.Abs(ball.position.x);
+        float d = GameSystem.goalLine - Mathf.Abs(ball.position.x);
         _loop.volume = Mathf.Lerp(_loop.volume, d < 20f ? 0.6f : 0.3f, 0.02f);
     }
 
