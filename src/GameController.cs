@@ -184,9 +184,9 @@ public class GameController : MonoBehaviour
 
     int GetPressPlayerId()
     {
-        if (Game.ball.owner.team.id == 1 && UIController2.current.pressPlayer != null)
+        if (Game.ball.owner.team.id == Team.home && UIController2.current.pressPlayer != null)
             return UIController2.current.pressPlayer.id;
-        if (Game.ball.owner.team.id == 2 && UIController.current.pressPlayer != null)
+        if (Game.ball.owner.team.id == Team.away && UIController.current.pressPlayer != null)
             return UIController.current.pressPlayer.id;
         
         return 0;
@@ -432,7 +432,7 @@ public class GameController : MonoBehaviour
     {
         Vector2 d = UIController.current.direction;
         BasePlayer p = Game.ball.owner;
-        Renderer pp = p.team.id == 1 ? playerPointer1 : playerPointer2;
+        Renderer pp = p.team.id == Team.home ? playerPointer1 : playerPointer2;
 
         if (d == Vector2.zero) d = p.lookDirection2d;
         pp.enabled = true;
@@ -444,7 +444,7 @@ public class GameController : MonoBehaviour
     {
         Vector2 d = UIController.current.direction;
         BasePlayer p = Game.ball.owner;
-        Renderer pp = p.team.id == 1 ? playerPointer1 : playerPointer2;
+        Renderer pp = p.team.id == Team.home ? playerPointer1 : playerPointer2;
 
         if (d == Vector2.zero)
         {
@@ -465,7 +465,7 @@ public class GameController : MonoBehaviour
         Vector2 d = UIController.current.direction;
         BasePlayer p = UIController.current.pressPlayer;
         if (p == null) return;
-        Renderer pp = p.team.id == 1 ? playerPointer1 : playerPointer2;
+        Renderer pp = p.team.id == Team.home ? playerPointer1 : playerPointer2;
 
         if (d == Vector2.zero) d = p.lookDirection2d;
 
@@ -477,7 +477,7 @@ public class GameController : MonoBehaviour
     void ShowPlayerLabel(BasePlayer player)
     {
         Vector3 v = player.transform.position;
-        GUIText pl = player.team.id == 1 ? playerLabel1 : playerLabel2;
+        GUIText pl = player.team.id == Team.home ? playerLabel1 : playerLabel2;
 
         if (Game.is3D) v += Vector3.up * 3.5f;
         else v += Vector3.forward * 2f;
