@@ -97,8 +97,8 @@ public class GoalkeeperController
         if (!Game.system.isGameContinue) return;
         // away from the goal's middle: wide, into the pitch or behind for a corner
         float side = _team.zone.ToLocal(gk.position2d).y > 0f ? 1f : -1f;
-        Vector2 out2 = (_team.vector.front * Random.Range(-0.6f, 0.5f) + _team.vector.left * side * Random.Range(0.7f, 1f)).normalized * v * 0.4f;
-        ball.mRigidbody.velocity = new Vector3(out2.x, 2.5f, out2.y);
+        Vector2 parry = (_team.vector.front * Random.Range(-0.6f, 0.5f) + _team.vector.left * side * Random.Range(0.7f, 1f)).normalized * v * 0.4f;
+        ball.mRigidbody.velocity = new Vector3(parry.x, 2.5f, parry.y);
         ball.shotInf.shotType = ShotType.randomShot;
         gk.noTouchUntil = Time.time + 0.6f;
     }
