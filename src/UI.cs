@@ -271,7 +271,7 @@ public class JQ : MonoBehaviour
         }
     }
 
-    private static void __setOpacity(BitControl control, float value)
+    private static void SetAlpha(BitControl control, float value)
     {
         UnityEngine.Color c = control.Color;
         c.a = Geom.ApplyLimit(value, 0, 1);
@@ -282,7 +282,7 @@ public class JQ : MonoBehaviour
     public static void SetOpacity(BitControl control, float value, bool applyChild = true)
     {
         // Set parent opacity.
-        __setOpacity(control, value);
+        SetAlpha(control, value);
 
         // Apply child opacity.
         if (!applyChild)
@@ -306,7 +306,7 @@ public class JQ : MonoBehaviour
 
         foreach (BitControl c in cr)
         {
-            __setOpacity(c, value);
+            SetAlpha(c, value);
         }
     }
 
