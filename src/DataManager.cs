@@ -17,13 +17,13 @@ public static class DataManager
     static List<Dictionary<string, object>> teamRows { get { if (_teams == null) _teams = Rows("teams"); return _teams; } }
     static List<Dictionary<string, object>> playerRows { get { if (_players == null) _players = Rows("players"); return _players; } }
 
-    static int I(Dictionary<string, object> row, string key)
+    static int GetInt(Dictionary<string, object> row, string key)
     {
         object v;
         return row.TryGetValue(key, out v) ? System.Convert.ToInt32(v) : 0;
     }
 
-    static string S(Dictionary<string, object> row, string key)
+    static string GetString(Dictionary<string, object> row, string key)
     {
         object v;
         return row.TryGetValue(key, out v) ? v as string : null;
@@ -32,13 +32,13 @@ public static class DataManager
     static DataOrg MakeOrg(Dictionary<string, object> row)
     {
         DataOrg org = new DataOrg();
-        org.id = I(row, "id");
-        org.ad = S(row, "ad");
-        org.kod = S(row, "kod");
-        org.num = I(row, "num");
-        org.takim_say = I(row, "takim_say");
-        org.takim_tur = (TeamType)I(row, "takim_tur");
-        org.ulke = S(row, "ulke");
+        org.id = GetInt(row, "id");
+        org.ad = GetString(row, "ad");
+        org.kod = GetString(row, "kod");
+        org.num = GetInt(row, "num");
+        org.takim_say = GetInt(row, "takim_say");
+        org.takim_tur = (TeamType)GetInt(row, "takim_tur");
+        org.ulke = GetString(row, "ulke");
         org.flag = DataFile.LoadResTexture(org.ulke != null ? "logo/countries/" + org.ulke : "Logo/orgs/f" + org.id);
         org.icon = DataFile.LoadResTexture("Logo/orgs/i" + org.id);
         org.logo = DataFile.LoadResTexture("Logo/orgs/l" + org.id);
@@ -48,16 +48,16 @@ public static class DataManager
     static DataTeam MakeTeam(Dictionary<string, object> row)
     {
         DataTeam team = new DataTeam();
-        team.id = I(row, "id");
-        team.ad = S(row, "ad");
-        team.kisa_ad = S(row, "kisa_ad");
-        team.ulke = S(row, "ulke");
-        team.tur = (TeamType)I(row, "tur");
-        team.guc = I(row, "guc");
-        team.bolge = I(row, "bolge");
-        team.forma1_renk = I(row, "forma1_renk");
-        team.forma2_renk = I(row, "forma2_renk");
-        string pots = S(row, "torba");
+        team.id = GetInt(row, "id");
+        team.ad = GetString(row, "ad");
+        team.kisa_ad = GetString(row, "kisa_ad");
+        team.ulke = GetString(row, "ulke");
+        team.tur = (TeamType)GetInt(row, "tur");
+        team.guc = GetInt(row, "guc");
+        team.bolge = GetInt(row, "bolge");
+        team.forma1_renk = GetInt(row, "forma1_renk");
+        team.forma2_renk = GetInt(row, "forma2_renk");
+        string pots = GetString(row, "torba");
         if (pots != null)
         {
             foreach (string pot in pots.Split(' '))
@@ -81,19 +81,19 @@ public static class DataManager
 
     public static DataOrg CreateOrg(int id)
     {
-        var row = orgRows.Find(x => I(x, "id") == id);
+        var row = orgRows.Find(x => GetInt(x, "id") == id);
         return row == null ? null : MakeOrg(row);
     }
 
     public static DataOrg CreateOrg(string kod)
     {
-        var row = orgRows.Find(x => S(x, "kod") == kod);
+        var row = orgRows.Find(x => GetString(x, "kod") == kod);
         return row == null ? null : MakeOrg(row);
     }
 
     public static DataTeam CreateTeam(int id)
     {
-        var row = teamRows.Find(x => I(x, "id") == id);
+        var row = teamRows.Find(x => GetInt(x, "id") == id);
         return row == null ? null : MakeTeam(row);
     }
 
@@ -102,7 +102,7 @@ public static class DataManager
         List<DataTeam> list = new List<DataTeam>();
         foreach (var row in teamRows)
         {
-            if (type == TeamType.all || I(row, "tur") == (int)type)
+            if (type == TeamType.all || GetInt(row, "tur") == (int)type)
                 list.Add(MakeTeam(row));
         }
         return list;
@@ -128,21 +128,21 @@ public static class DataManager
         List<DataPlayer> list = new List<DataPlayer>();
         foreach (var row in playerRows)
         {
-            int id = I(row, "id");
+            int id = GetInt(row, "id");
             if (id / 100 != team.id) continue;
             DataPlayer p = new DataPlayer();
             p.id = id;
             p.takim_id = team.id;
             p.num = id % 100;
-            p.ad = S(row, "ad");
+            p.ad = GetString(row, "ad");
             p.ulke = team.ulke;
-            p.pozisyon = (TacticPos)I(row, "pozisyon");
+            p.pozisyon = (TacticPos)GetInt(row, "pozisyon");
             p.mevki = p.pozisyon == TacticPos.GK ? MainPos.G : p.pozisyon <= TacticPos.DR ? MainPos.D : p.pozisyon <= TacticPos.AMC ? MainPos.M : MainPos.F;
-            p.teknik = I(row, "teknik");
-            p.hiz = I(row, "hiz");
-            p.ten = I(row, "ten");
-            p.sac = I(row, "sac");
-            p.kafa = I(row, "kafa");
+            p.teknik = GetInt(row, "teknik");
+            p.hiz = GetInt(row, "hiz");
+            p.ten = GetInt(row, "ten");
+            p.sac = GetInt(row, "sac");
+            p.kafa = GetInt(row, "kafa");
             list.Add(p);
         }
         return list;
