@@ -16,13 +16,13 @@ public class DataMatchStats
         {
             if (match.durum != 1) continue;
             bool home = match.t1_id == takim_id;
-            int f = home ? match.skor1 : match.skor2;
-            int ag = home ? match.skor2 : match.skor1;
+            int goalsFor = home ? match.skor1 : match.skor2;
+            int goalsAgainst = home ? match.skor2 : match.skor1;
             o++;
-            a += f;
-            y += ag;
-            if (f > ag) g++;
-            else if (f == ag) b++;
+            a += goalsFor;
+            y += goalsAgainst;
+            if (goalsFor > goalsAgainst) g++;
+            else if (goalsFor == goalsAgainst) b++;
             else m++;
         }
         av = a - y;
