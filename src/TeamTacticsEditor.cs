@@ -77,8 +77,8 @@ public class TeamTacticsEditor : MonoBehaviour
         press.ValueChanged += press_ValueChanged;
         freekickDistance.ValueChanged += freekickDistance_ValueChanged;
 
-        btn_penaltici = Gui.GetButton((BitControl)panel, "btn_penaltici", btn_penaltici_MouseClick);
-        btn_frikikci = Gui.GetButton((BitControl)panel, "btn_frikikci", btn_frikikci_MouseClick);
+        btn_penaltici = Gui.GetButton(panel, "btn_penaltici", btn_penaltici_MouseClick);
+        btn_frikikci = Gui.GetButton(panel, "btn_frikikci", btn_frikikci_MouseClick);
     }
 
     void _ValueChanged(object sender, ValueChangedEventArgs e)
