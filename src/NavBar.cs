@@ -71,7 +71,7 @@ public class NavBar : BaseGUIMenu
 		current.btn_next.Enabled = (btn == NavButton.next || btn == NavButton.backNext);
 
 		current.btn_back.FindControl ("text").Text = backBtnName.ToUpper();
-		current.btn_next.FindControl ("text").Text = nextBtnName.ToUpper();;
+		current.btn_next.FindControl ("text").Text = nextBtnName.ToUpper();
 	}
 	
 	static public void SetTitle(string text, Texture icon=null)
@@ -81,7 +81,7 @@ public class NavBar : BaseGUIMenu
 		current.title_text.Text = text;
 		
 		current.title_text.Size = new Size (
-			(int)50+(text.Length*11), 
+			50+(text.Length*11), 
 			(int)current.title_text.Size.Height);
 
 		current.title_text.Parent.Visible = (text.Trim().Length > 0);
