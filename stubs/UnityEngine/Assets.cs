@@ -187,9 +187,6 @@ namespace UnityEngine
             e = n / d; return e > 0;
         }
     }
-}
 
-namespace UnityEngine
-{
     public enum TextAnchor { MiddleLeft, MiddleCenter }
 }
