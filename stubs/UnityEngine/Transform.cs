@@ -21,9 +21,9 @@ namespace UnityEngine
             _parent?.children.Remove(this);
             _parent = p;
             p?.children.Add(this);
-            if (worldStays) { position = pos; rotation = rot; var ps = p == null ? Vector3.one : p.lossyScale; localScale = new Vector3(D(sc.x, ps.x), D(sc.y, ps.y), D(sc.z, ps.z)); }
+            if (worldStays) { position = pos; rotation = rot; var ps = p == null ? Vector3.one : p.lossyScale; localScale = new Vector3(SafeDivide(sc.x, ps.x), SafeDivide(sc.y, ps.y), SafeDivide(sc.z, ps.z)); }
         }
-        static float D(float a, float b) => b == 0 ? a : a / b;
+        static float SafeDivide(float a, float b) => b == 0 ? a : a / b;
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
@@ -50,7 +50,7 @@ namespace UnityEngine
         {
             if (_parent != null) p = _parent.InverseTransformPoint(p);
             var l = Quaternion.Inverse(_lrot) * (p - localPosition);
-            return new Vector3(D(l.x, localScale.x), D(l.y, localScale.y), D(l.z, localScale.z));
+            return new Vector3(SafeDivide(l.x, localScale.x), SafeDivide(l.y, localScale.y), SafeDivide(l.z, localScale.z));
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
