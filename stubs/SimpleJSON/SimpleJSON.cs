@@ -12,36 +12,36 @@ namespace SimpleJSON
 
     public class JSONNode
     {
-        protected JsonElement e;
+        protected JsonElement element;
         internal static JSONNode Make(JsonElement e)
         {
             var n = e.ValueKind == JsonValueKind.Object ? new JSONClass() : new JSONNode();
-            n.e = e;
+            n.element = e;
             return n;
         }
 
         // A missing key gives an empty node.
         public JSONNode this[string key] =>
-            e.ValueKind == JsonValueKind.Object && e.TryGetProperty(key, out var v) ? Make(v) : new JSONNode();
+            element.ValueKind == JsonValueKind.Object && element.TryGetProperty(key, out var v) ? Make(v) : new JSONNode();
 
         // the data files are arrays of rows
         public IEnumerable<JSONNode> Childs
         {
-            get { foreach (var v in e.EnumerateArray()) yield return Make(v); }
+            get { foreach (var v in element.EnumerateArray()) yield return Make(v); }
         }
 
-        public string Value => e.ValueKind switch
+        public string Value => element.ValueKind switch
         {
-            JsonValueKind.String => e.GetString(),
+            JsonValueKind.String => element.GetString(),
             JsonValueKind.Undefined or JsonValueKind.Null => "",
-            _ => e.GetRawText()
+            _ => element.GetRawText()
         };
 
-        public int AsInt => e.ValueKind == JsonValueKind.Number ? (int)e.GetDouble()
+        public int AsInt => element.ValueKind == JsonValueKind.Number ? (int)element.GetDouble()
             : double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? (int)d : 0;
 
-        public bool AsBool => e.ValueKind == JsonValueKind.True || (e.ValueKind == JsonValueKind.False ? false
-            : e.ValueKind == JsonValueKind.Number ? e.GetDouble() != 0 : Value == "true" || Value == "1");
+        public bool AsBool => element.ValueKind == JsonValueKind.True || (element.ValueKind == JsonValueKind.False ? false
+            : element.ValueKind == JsonValueKind.Number ? element.GetDouble() != 0 : Value == "true" || Value == "1");
 
         public JSONClass AsObject => this as JSONClass;
 
@@ -54,7 +54,7 @@ namespace SimpleJSON
         public Dictionary<string, object> GetData()
         {
             var row = new Dictionary<string, object>();
-            foreach (var p in e.EnumerateObject()) row[p.Name] = Plain(p.Value);
+            foreach (var p in element.EnumerateObject()) row[p.Name] = Plain(p.Value);
             return row;
         }
         static object Plain(JsonElement v) => v.ValueKind != JsonValueKind.Number ? v.GetString() : v.TryGetInt32(out var i) ? i : (object)v.GetSingle();
