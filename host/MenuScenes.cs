@@ -229,8 +229,8 @@ public static class MenuScenes
             string n = row["n"].ToString();
             BitControl c = n == "area" ? Add<BitGroup>(g.transform, n) : n == "circle" ? Add<BitPicture>(area.transform, n) : (BitControl)Add<BitSprite>(area.transform, n);
             if (n == "area") area = (BitGroup)c;
-            c.Location = new Point(F(row, "x"), F(row, "y"));
-            c.Size = new Size(F(row, "w"), F(row, "h"));
+            c.Location = new Point(GetFloat(row, "x"), GetFloat(row, "y"));
+            c.Size = new Size(GetFloat(row, "w"), GetFloat(row, "h"));
             if (row.ContainsKey("c")) c.SetColor(Trans.MakeColor(Convert.ToInt32(row["c"])));
         }
         GameObject handler = new GameObject("handler");
@@ -239,7 +239,7 @@ public static class MenuScenes
         g.AddComponent<TacticsEditor>().handlerObject = handler;
     }
 
-    static float F(Dictionary<string, object> row, string key)
+    static float GetFloat(Dictionary<string, object> row, string key)
     {
         return Convert.ToSingle(row[key]);
     }

@@ -204,22 +204,22 @@ namespace UnityEngine
             for (var x = t; x != null && x != typeof(MonoBehaviour) && x != typeof(Behaviour) && x != typeof(Component) && x != typeof(Object) && x != typeof(object); x = x.BaseType)
                 foreach (var f in x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (Skip(f)) continue;
+                    if (IsNonSerialized(f)) continue;
                     var all = x.Namespace == "UnityEngine" || !(s is Component);
-                    if (!all && ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || !Kept(f.FieldType))) continue;
+                    if (!all && ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || !IsSerializedType(f.FieldType))) continue;
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     f.SetValue(d, CloneValue(f.GetValue(s), map));
                 }
         }
 
-        static bool Skip(FieldInfo f) => (f.Attributes & FieldAttributes.NotSerialized) != 0;
-        static bool Ser(Type t) => (t.Attributes & TypeAttributes.Serializable) != 0;
+        static bool IsNonSerialized(FieldInfo f) => (f.Attributes & FieldAttributes.NotSerialized) != 0;
+        static bool IsSerializable(Type t) => (t.Attributes & TypeAttributes.Serializable) != 0;
 
-        static bool Kept(Type t)
+        static bool IsSerializedType(Type t)
         {
-            if (t.IsArray) return Kept(t.GetElementType());
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Kept(t.GetGenericArguments()[0]);
-            return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || (t.IsClass && Ser(t) && !typeof(Delegate).IsAssignableFrom(t));
+            if (t.IsArray) return IsSerializedType(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializedType(t.GetGenericArguments()[0]);
+            return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || (t.IsClass && IsSerializable(t) && !typeof(Delegate).IsAssignableFrom(t));
         }
 
         static object CloneValue(object v, Dictionary<object, object> map)
@@ -240,7 +240,7 @@ namespace UnityEngine
                 foreach (var e in (IList)v) n.Add(CloneValue(e, map));
                 return n;
             }
-            if (t.Namespace == "UnityEngine" || (Ser(t) && !(v is Delegate)))
+            if (t.Namespace == "UnityEngine" || (IsSerializable(t) && !(v is Delegate)))
             {
                 var n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t); map[v] = n;
                 CopyFields(v, n, t, map); return n;
